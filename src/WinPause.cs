@@ -1,0 +1,146 @@
+using UnityEngine;
+using System.Text;
+
+//! WinPause
+public class WinPause : Win {
+
+	public ImageView m_bg;
+	public ImageView m_decoration;
+
+	public LabelView m_heading;
+	
+	public GUIButton m_sound_button;
+	public GUIButton m_music_button;	
+	
+	public FillerPause m_filler;
+
+	public GUIButton m_title_button;
+	
+	public static int FULL_WIDTH = 280;
+	public static int FULL_HEIGHT = 432;
+	public static int MENU_WIDTH = 280;
+	public static int MENU_HEIGHT = 288;
+	public static int CENTER = FULL_WIDTH / 2;
+	
+	public static int X_OFFSET = (Const.SCREEN_W - FULL_WIDTH) / 2;
+	public static int Y_OFFSET = (Const.SCREEN_H - FULL_HEIGHT) / 2;
+	
+	public static int BG_Y = FULL_HEIGHT - MENU_HEIGHT;
+	
+	public static int HEADING_Y = 12;
+	public static int AUDIO_Y = 37;
+	
+	public static int AUDIO_OFFSET = 10;
+	
+	public static int FILLER_X = 17;
+	public static int FILLER_Y = 84;
+	
+	public static int BUTTON_Y = 241;
+	public static int TITLE_X = 34;
+	public static int RESUME_X = 140;
+
+
+
+	public override void StateChanged(BaseState state) {
+		switch (state) {
+		case BaseState.SETUP:
+			m_decoration.Origin = new Vector2((FULL_WIDTH - m_decoration.Width) / 2, 0);
+			// Starts the clerk at zero scale so the ENTERING tween grows it in.
+			m_decoration.Scale = Const.VECTOR_ZERO;
+			m_decoration.Tweener.CancelTweens();
+			break;
+	
+		case BaseState.ENTERING:
+			m_decoration.Tweener.Using(new Interpolation.Delegate(Interpolation.easeOutBack)).ForDuration(0.5f).ScaleTo(Const.VECTOR_ONE).Tween();
+			break;
+	
+		case BaseState.IDLE:
+			m_filler.Open();
+			break;
+	
+		case BaseState.EXITING:
+			m_decoration.Tweener.Using(new Interpolation.Delegate(Interpolation.easeOutSine)).ForDuration(0.5f).MoveY(BG_Y).ScaleTo(Const.VECTOR_ZERO).Tween();
+			break;
+		}
+	}
+
+	public void FillerFinish(Filler filler, BaseState state, float value) {
+		switch (state) {
+		case BaseState.EXITING:
+			Close();
+			break;
+		}
+	}
+	
+	public override void OutsidePressed() {
+	}
+	
+	public override void GUIButtonPressed(GUIButton button, GUIEvent evt) {
+		// Button presses are ignored unless the menu is idle, so taps during the open or close
+		// animation do nothing.
+		if (m_tsm.State == BaseState.IDLE) {
+			if (button == m_sound_button) {
+				FTModel.Player.SoundEnabled = !FTModel.Player.SoundEnabled;
+				// Redraws the toggle images straight away so they match the new setting.
+				Refresh();
+			} else if (button == m_music_button) {
+				FTModel.Player.MusicEnabled = !FTModel.Player.MusicEnabled;
+				Refresh();
+			} else if (button == m_title_button) {
+				if (m_new_context != null) {
+					m_new_context.Invoke(AppContext.TITLE);
+				}
+
+				// Going to the title clears the current score. The menu then closes through the
+				// filler and finishes in FillerFinish.
+				FTModel.Player.score.Reset();
+				m_filler.Close();
+			} else if (button == m_go_button) {
+				m_filler.Close();
+			}
+		}	
+	}
+	
+	/// <summary>
+	/// Loads the goals into the filler and sets the sound and music images from the player's
+	/// current settings.
+	/// </summary>
+	public void Refresh(Goal[] goals, bool[] goalsTracker) {
+		m_filler.Refresh(goals, goalsTracker);
+		Refresh();
+	}
+	
+	private void Refresh() {
+		if (FTModel.Player.SoundEnabled) {
+			m_sound_button.SetBGImageForState(GUIButton.State.Up, GUIImage.Load("image.settings_button_sound_on_idle"));
+			m_sound_button.SetBGImageForState(GUIButton.State.Down, GUIImage.Load("image.settings_button_sound_on_down"));
+		} else {
+			m_sound_button.SetBGImageForState(GUIButton.State.Up, GUIImage.Load("image.settings_button_sound_off_idle"));
+			m_sound_button.SetBGImageForState(GUIButton.State.Down, GUIImage.Load("image.settings_button_sound_off_down"));
+		}
+		
+		if (FTModel.Player.MusicEnabled) {
+			m_music_button.SetBGImageForState(GUIButton.State.Up, GUIImage.Load("image.settings_button_music_on_idle"));
+			m_music_button.SetBGImageForState(GUIButton.State.Down, GUIImage.Load("image.settings_button_music_on_down"));		
+		} else {
+			m_music_button.SetBGImageForState(GUIButton.State.Up, GUIImage.Load("image.settings_button_music_off_idle"));
+			m_music_button.SetBGImageForState(GUIButton.State.Down, GUIImage.Load("image.settings_button_music_off_down"));		
+		}
+	}	
+	
+	public void Print() {
+		Debug.Log(ToString());
+		
+		m_filler.Print();
+	}
+
+	public override string ToString() {
+		StringBuilder dump = new StringBuilder();
+
+		dump.Append(base.ToString());
+		dump.Append(", ");
+
+		return dump.ToString();
+	}
+
+}

@@ -1,0 +1,186 @@
+using UnityEngine;
+using System.Text;
+using System;
+
+/// <summary>
+/// Pause panel with sound and music toggles, a return-to-title button and a go button. Closing runs
+/// through the filler's EXITING.
+/// </summary>
+public class WinSocial
+		:	Win
+{
+	public	static	int					FULL_WIDTH						= 280;
+	public	static	int					FULL_HEIGHT						= 432;
+	
+	public	static	int					MENU_WIDTH						= 280;
+	public	static	int					MENU_HEIGHT						= 288;
+	
+	public	static	int					CENTER							= FULL_WIDTH/2;
+	
+	/// <summary>
+	/// Centres the full panel on screen. The background starts BG_Y = 144 px down, below the
+	/// decoration.
+	/// </summary>
+	public	static	int					X_OFFSET						= (Const.SCREEN_W-FULL_WIDTH)/2;
+	public	static	int					Y_OFFSET						= (Const.SCREEN_H-FULL_HEIGHT)/2;
+	public	static	int					BG_Y							= FULL_HEIGHT-MENU_HEIGHT;
+	
+	public	static	int					HEADING_Y						= 12;
+	public	static	int					AUDIO_Y							= 37; 		
+	public	static	int					AUDIO_OFFSET					= 10;
+	public	static	int					FILLER_X						= 17;
+	public	static	int					FILLER_Y						= 84;
+	public	static	int					BUTTON_Y						= 241;
+	
+	public	static	int					TITLE_X							= 34;
+	public	static	int					RESUME_X						= 140;
+	
+	public	ImageView					m_bg;
+	public 	ImageView					m_decoration;
+	
+	public	LabelView					m_heading;
+
+	public	GUIButton					m_sound_button;
+	public	GUIButton					m_music_button;
+
+	
+	public	FillerSocial				m_filler;
+	public	GUIButton					m_title_button;
+
+	public override void StateChanged(BaseState state)
+	{
+		switch(state)
+		{
+			case BaseState.SETUP:
+			{
+				m_decoration.Origin		= new Vector2((FULL_WIDTH-m_decoration.Width)/2.0f, 0);
+				// The decoration starts collapsed so ENTERING can pop it in with easeOutBack.
+				m_decoration.Scale		= Const.VECTOR_ZERO;
+				m_decoration.Tweener.CancelTweens();
+				break;
+			}
+			
+			case BaseState.ENTERING:
+			{
+				m_decoration.Tweener.Using(Interpolation.easeOutBack).ForDuration(0.5f	).ScaleTo(Const.VECTOR_ONE).Tween();
+				break;
+			}
+			
+			case BaseState.IDLE:
+			{
+				m_filler.Open();
+				break;
+			}
+			
+			case BaseState.EXITING:
+			{
+				m_decoration.Tweener.Using(Interpolation.easeOutSine).ForDuration(0.5f	).MoveY(BG_Y).ScaleTo(Const.VECTOR_ZERO).Tween();
+				break;
+			}
+		}
+	}
+	
+	public void FillerFinish(Filler filler, BaseState state, float value)
+	{
+		switch(state)
+		{
+			// The window closes only after the filler's exit finishes, so buttons only start the
+			// closing.
+			case BaseState.EXITING:
+			{
+				Close();
+				break;
+			}
+		}
+	}
+
+	public override void OutsidePressed()
+	{
+	}
+
+	public override void GUIButtonPressed(GUIButton button, GUIEvent evt)
+	{
+		// Presses are ignored outside IDLE, which avoids double actions during open and close
+		// animations.
+		if(m_tsm.State==BaseState.IDLE)
+		{
+			if(button==m_sound_button)
+			{
+				FTModel.Player.SoundEnabled	= !FTModel.Player.SoundEnabled;
+				Refresh();
+			}
+			else if(button==m_music_button)
+			{
+				FTModel.Player.MusicEnabled	= !FTModel.Player.MusicEnabled;
+				Refresh();
+			}
+			else if(button==m_title_button)
+			{
+				if(m_new_context != null)
+				{
+					// The context is reported before closing, so the caller knows the destination
+					// when the close finishes.
+					m_new_context(AppContext.TITLE);
+				}
+
+				FTModel.Player.score.Reset();
+				m_filler.Close();
+			}
+			else if(button==m_go_button)
+			{
+				m_filler.Close();
+			}
+		}
+	}
+
+	
+	/// <summary>
+	/// Both arguments are ignored. Only the audio button images are refreshed.
+	/// </summary>
+	public void Refresh(string socialMessage, bool isNewSocialMessage)
+	{
+		Refresh();
+	}
+
+	private void Refresh()
+	{
+		if(FTModel.Player.SoundEnabled)
+		{
+			m_sound_button						.SetBGImageForState(GUIButton.State.Up		, GUIImage.Load("image.settings_button_sound_on_idle"));
+			m_sound_button						.SetBGImageForState(GUIButton.State.Down	, GUIImage.Load("image.settings_button_sound_on_down"));
+		}
+		else
+		{
+			m_sound_button						.SetBGImageForState(GUIButton.State.Up		, GUIImage.Load("image.settings_button_sound_off_idle"));
+			m_sound_button						.SetBGImageForState(GUIButton.State.Down	, GUIImage.Load("image.settings_button_sound_off_down"));
+		}
+		
+		if(FTModel.Player.MusicEnabled)
+		{
+			m_music_button						.SetBGImageForState(GUIButton.State.Up		, GUIImage.Load("image.settings_button_music_on_idle"));
+			m_music_button						.SetBGImageForState(GUIButton.State.Down	, GUIImage.Load("image.settings_button_music_on_down"));
+		}
+		else
+		{
+			m_music_button						.SetBGImageForState(GUIButton.State.Up		, GUIImage.Load("image.settings_button_music_off_idle"));
+			m_music_button						.SetBGImageForState(GUIButton.State.Down	, GUIImage.Load("image.settings_button_music_off_down"));
+		}
+	}
+	
+	public void Print()
+	{
+		Debug.Log(ToString());
+		
+		m_filler.Print();
+	}
+	
+	public override string ToString()
+	{
+		StringBuilder sb	= new StringBuilder();
+		
+		sb.Append(base.ToString());
+		sb.Append(", ");
+		
+		return sb.ToString();
+	}
+}
