@@ -221,6 +221,89 @@ public class Avatar
 		}
 	}
 	
+	/// <summary>
+	/// Makes this a new player: level 1 with sound and music on, no badge, nothing played, the
+	/// NEWUSER_TABLE rewards, an untouched record for every goal and the first three goals open to it.
+	/// </summary>
+	public Avatar Init()
+	{
+		name				= "Player";
+		level				= 1;
+		oldLevel			= 1;
+		currentXP			= 0;
+		oldXP				= 0;
+		animal				= AnimalType.DOG;
+		unlocked_animal		= AnimalType.DEBUG;
+		zone				= ZoneType.BACKYARD;
+		badge				= BadgeType.NONE;
+		m_longest_combo		= 0;
+		m_sound_enabled		= true;
+		m_music_enabled		= true;
+		m_bonusgame_counter	= 0;
+		m_num_bonus_dots	= 0;
+		totalGoalsCompleted	= 0;
+		totalLevelsPlayed	= 0;
+		highestScore		= 0;
+		m_playtime			= 0;
+		m_zone_piece_count      = new int[ZoneModel.NumTypes()];
+		m_animal_piece_count    = new int[AnimalModel.NumTypes()];
+		m_badge_piece_count     = new int[BadgeModel.NumTypes()];
+		m_is_powerup_unlocked   = new bool[PowerupModel.NumTypes()];
+		animalsFed          = new int[AnimalModel.NumTypes()];
+		powerupsUsed        = new int[PowerupModel.NumTypes()];
+		badgesUsed          = new int[BadgeModel.NumTypes()];
+		zonesPlayed         = new int[ZoneModel.NumTypes()];
+		tutorials           = new bool[4];
+		InitScores();
+
+		goalsRecord.Clear();
+		for (int i = 0; i < GoalModel.NumGoals(); i++) {
+			goalsRecord[(GoalID)i] = new UnityEngine.Vector4(NEVER_TOUCHED, 0, 0, OLD);
+		}
+		for (int i = 0; i < CURRENT_GOALS; i++) {
+			goalsCurrent[i] = new Goal(GoalID.DEBUG);
+		}
+
+		for (int i = 0; i < NEWUSER_TABLE.GetLength(0); i++) {
+			Unlock((RewardType)NEWUSER_TABLE[i, 0], NEWUSER_TABLE[i, 1]);
+		}
+		RefreshGoals();
+
+		return this;
+	}
+
+	/// <summary>
+	/// Replaces each current goal that is met or that the player's zone and badge no longer allow
+	/// with the first open goal of its table: GENERIC, SPECIAL, ZONE. A goal is open when it is not
+	/// completed, its prerequisite is, its zone and badge are the player's and its links are
+	/// unlocked. A slot with no open goal holds a DEBUG goal.
+	/// </summary>
+	public void RefreshGoals()
+	{
+		Goal[][] tables = { GoalModel.GENERIC, GoalModel.SPECIAL, GoalModel.ZONE };
+		for (int i = 0; i < CURRENT_GOALS; i++) {
+			if (IsGoalOpen(goalsCurrent[i])) {
+				continue;
+			}
+			goalsCurrent[i] = new Goal(GoalID.DEBUG);
+			foreach (Goal goal in tables[i]) {
+				if (IsGoalOpen(goal)) {
+					goalsCurrent[i] = goal;
+					break;
+				}
+			}
+		}
+	}
+
+	private bool IsGoalOpen(Goal goal)
+	{
+		return goal.id != GoalID.DEBUG && !IsGoalCompleted(goal.id) &&
+			(goal.goalLink == GoalID.DEBUG || IsGoalCompleted(goal.goalLink)) &&
+			(goal.zoneLink == ZoneType.DEBUG || goal.zoneLink == zone) &&
+			(goal.badgeLink == BadgeType.DEBUG || goal.badgeLink == badge) &&
+			IsUnlocked(goal);
+	}
+
 	public void InitScores() {
 		score				= new LevelScoreModel();
 		highScores			= HighScoreModel.CreateArray();

@@ -22,6 +22,8 @@ public static class Const {
 		BOARD_WIDTH = 320,
 		BOARD_HEIGHT = 320;
 
+	public const float SHADOW_SCALE = 0.35f;
+
 	public const float
 		LOCK_TINT = 0.5f,
 		FULL_POP = 1.0f,
@@ -94,6 +96,27 @@ public static class Const {
 	// crate states
 	public static float
 		CRATE_HIGH_OFFSET;
+
+	/// <summary>
+	/// Sets the fields above for a logical screen of width x height.
+	/// </summary>
+	public static void Init(int width, int height)
+	{
+		SCREEN_W = width;
+		SCREEN_H = height;
+		SCREEN_HALF_W = width / 2;
+		SCREEN_HALF_H = height / 2;
+		SCREEN_MIDDLE = new Vector2(SCREEN_HALF_W, SCREEN_HALF_H);
+		VECTOR_ZERO = new Vector2(0, 0);
+		VECTOR_ONE = new Vector2(1, 1);
+		FULL_TILE = new Vector2(TILE_SIZE, TILE_SIZE);
+		HALF_TILE = new Vector2(TILE_HALF_SIZE, TILE_HALF_SIZE);
+		HEADING_FONT = TILE_SIZE;
+		PADDING_X = 16;
+		PADDING_Y = 16;
+		MENU_PADDING = 8;
+		CRATE_HIGH_OFFSET = height;
+	}
 	public const float
 		CRATE_FALL = 1f,
 		CRATE_RISE = 1.2f,

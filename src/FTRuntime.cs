@@ -55,6 +55,7 @@ public class FTRuntime {
 		// 768.
 		FTRuntime.WIDTH  = (int)(platform.width  / FTRuntime.SCALE);
 		FTRuntime.HEIGHT = (int)(platform.height / FTRuntime.SCALE);
+		Const.Init(FTRuntime.WIDTH, FTRuntime.HEIGHT);
 
 		Debug.Log("Final Resolution: " + FTRuntime.WIDTH + "x" + FTRuntime.HEIGHT + ", Scale: " + FTRuntime.SCALE + ", Platform Res: " + platform.width + "x" + platform.height);
 	}

@@ -7,6 +7,16 @@ public class FillerBonusGame : Filler
 	
 	BonusGameViewController m_controller_game;
 	
+	/// <summary>
+	/// Shows the game's view at offset and takes its points when it is over.
+	/// </summary>
+	public FillerBonusGame(Vector2 offset, BonusGameViewController game) : base(new Rect(offset.x, offset.y, FULL_WIDTH, FULL_HEIGHT))
+	{
+		m_controller_game = game;
+		m_controller_game.GameOverDelegate = BonusGameViewController_GameOver;
+		AddSubview(m_controller_game.View);
+	}
+
 	public override void StateChanged(BaseState state)
 	{	
 		switch (state)

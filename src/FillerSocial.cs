@@ -50,6 +50,38 @@ public class FillerSocial : Filler, ButtonListener
 
 
 
+	/// <summary>
+	/// The Facebook and Twitter buttons side by side, each under a hidden "new" sash.
+	/// </summary>
+	public FillerSocial() : base(new Rect(0, 0, FULL_WIDTH, FULL_HEIGHT))
+	{
+		m_button_facebook = AddButton("facebook", FACEBOOK_X, FACEBOOK_Y);
+		m_button_twitter = AddButton("twitter", TWITTER_X, TWITTER_Y);
+		m_image_sash_facebook = AddSash("image.social_sash", FACEBOOK_X, FACEBOOK_Y);
+		m_image_sash_overlay_facebook = AddSash("image.social_sash_overlay", FACEBOOK_X, FACEBOOK_Y);
+		m_image_sash_twitter = AddSash("image.social_sash", TWITTER_X, TWITTER_Y);
+		m_image_sash_overlay_twitter = AddSash("image.social_sash_overlay", TWITTER_X, TWITTER_Y);
+	}
+
+	private ButtonView AddButton(string service, float x, float y)
+	{
+		ButtonView button = new ButtonView(GUIImage.Load("image.social_" + service + "_idle"), GUIImage.Load("image.social_" + service + "_down"));
+		button.X = x;
+		button.Y = y;
+		button.AddListener(this);
+		AddSubview(button);
+		return button;
+	}
+
+	private ImageView AddSash(string image, float x, float y)
+	{
+		ImageView sash = new ImageView(new Rect(x, y, FACEBOOK_CENTER_X, 68), GUIImage.Load(image));
+		sash.Hidden = true;
+		sash.HandlesEvents = false;
+		AddSubview(sash);
+		return sash;
+	}
+
 	public override void StateChanged (BaseState state)
 	{
 		if (state == BaseState.ENTERING)

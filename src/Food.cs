@@ -465,7 +465,7 @@ public partial class Food : GUIView
 				{
 					if (flightReaction && flightPost.Available())
 					{
-						grid.board.AddSubview(new PopupView(PopupType.NOM, Origin, 0.0f, null, flightPost.GetAnimalColour()));
+						grid.board.AddSubview(new PopupView(PopupType.NOM, Origin, 0.0f, null, flightPost.GetAnimalColour(), false));
 						Audio.PlaySound(SFX.ANIMAL_CHOMP);
 					}
 					tsm.State = FoodState.EMPTY_SHRINK;
@@ -480,7 +480,7 @@ public partial class Food : GUIView
 				{
 					if (flightReaction && flightPost.Available())
 					{
-						grid.board.AddSubview(new PopupView(PopupType.NOM, Origin, 0.0f, null, flightPost.GetAnimalColour()));
+						grid.board.AddSubview(new PopupView(PopupType.NOM, Origin, 0.0f, null, flightPost.GetAnimalColour(), false));
 
 						if(flightPost.maskType == AnimalType.DEBUG)
 						{
@@ -653,15 +653,15 @@ public partial class Food : GUIView
 				grid.board.level.comment.Exit();
 			}
 
-			grid.board.RemoveAnimalHint();
+			grid.board.RemoveAnimalHint(null);
 			grid.board.RemovePowerupHint();
-			grid.board.level.AddComment(PowerupModel.GetComment(powerup));
+			grid.board.level.AddComment(PowerupModel.GetComment(powerup), 100000);
 			
 			switch (powerup)
 			{
 				case PowerupType.MASK:
 				{
-					grid.board.PowerupMask(true);
+					grid.board.PowerupMask(true, int.MinValue);
 
 					direction = grid.GetQuadrantDir(this);
 					tsm.State = FoodState.SHUFFLE_SHRINK;
@@ -787,7 +787,7 @@ public partial class Food : GUIView
 					else
 					{
 						grid.board.level.pauseTimer = 5.0f;
-						grid.board.level.timerView.Pulsate();
+						grid.board.level.timerView.Pulsate(true);
                         ((SlamView)grid.board.level.zoneBG).Paused = true;
 
 						FX.CreateTimerSparkEffect(grid.board.level);
@@ -1106,7 +1106,7 @@ public partial class Food : GUIView
 
 			switch (powerup)
 			{
-				case PowerupType.BOMB: mutator = grid.GetBombMutator(); break;
+				case PowerupType.BOMB: mutator = grid.GetBombMutator(false); break;
 				// A mower gets a random one of four directions, and its image must be reloaded so
 				// the rotated sprite shows.
 				case PowerupType.MOWER:

@@ -18,6 +18,11 @@ public class GUIWindow : GUIView {
 
 
 
+	public GUIWindow(Graphics2D graphics) : base(0, 0, graphics.Width, graphics.Height) {
+		m_graphics = graphics;
+		m_window = this;
+	}
+
 	public void RenderWindow() {
 		GUIView.s_rendertree_count = 0;
 		RenderTree(m_graphics);

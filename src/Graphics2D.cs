@@ -27,6 +27,18 @@ public class Graphics2D
 	private Vector4[] m_tmp0;
 	private Vector4[] m_tmp1;
 
+	public Graphics2D(float width, float height, Renderer renderer)
+	{
+		m_renderer = renderer;
+		m_frame = new Vector2(width, height);
+		m_stack = new GraphicsState[CAPACITY_STACK];
+		m_tmp0 = new Vector4[8];
+		m_tmp1 = new Vector4[8];
+		m_state.matrix = AffineTransform.Identity();
+		m_state.color = Color.white;
+		m_state.clip = new Rect(0, 0, width, height);
+	}
+
 	public float Width { get{ return m_frame.x; } }
 	public float Height { get{ return m_frame.y; } }
 	public Vector2 Frame { get{ return m_frame; } set{ m_frame=value; } }

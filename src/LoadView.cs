@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Loading screen that fills a bar as the bundles load, then calls the completion delegate once.

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Renderer
 {
-	private Material m_material;
+	private Material m_material = new Material();
 	private int m_pending_faces = 0;
 	private Color m_color;
 	private Texture m_texture;

@@ -206,6 +206,13 @@ public class SlamView : GUIView
         // base class members
         m_frame = bounds;
     }
+    /// <summary>
+    /// Plays slam in a frame of its size.
+    /// </summary>
+    public SlamView(IGSlam slam) : this(new Rect(0, 0, slam.width / FTRuntime.SCALE, slam.height / FTRuntime.SCALE))
+    {
+        Slam = slam;
+    }
     public IGSlam Slam
     {
         get { return m_slam; }

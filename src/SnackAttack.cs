@@ -1163,6 +1163,20 @@ public class SnackAttack : GUIView, WidgetFader.Listener, CommentView.Listener, 
 		SetGoal(goal, goalAmounts[goal] + 1, 1);
 	}
 
+	/// <summary>
+	/// Opens the level's three goals: met or unavailable ones give way to the next open goal, and
+	/// each slot starts from the progress its goal has carried over.
+	/// </summary>
+	private void SetupGoals() {
+		FTModel.Player.RefreshGoals();
+		for (int i = 0; i < 3; i++) {
+			GoalID id = FTModel.Player.goalsCurrent[i].id;
+			goalAmounts[i] = id == GoalID.DEBUG ? 0 : FTModel.Player.GetGoalAmount(id);
+			goalTimes[i] = id == GoalID.DEBUG ? 0 : FTModel.Player.GetGoalTimes(id);
+			goalsTracker[i] = false;
+		}
+	}
+
 	public void CheckAllGoals() {
 		CheckGoalA();
 		CheckGoalB();

@@ -119,6 +119,23 @@ public abstract class Win : GUIView, ButtonListener, GUIButton.Listener
         m_tsm.ExitStateDelegate = new TSM<BaseState>.TSMDelegate(ExitState);
     }
 
+    /// <summary>
+    /// Adds a green button titled title at x, y of parent, reporting to this window.
+    /// </summary>
+    protected GUIButton AddMenuButton(GUIView parent, string title, float x, float y)
+    {
+        GUIButton button = new GUIButton(GUIImage.Load("image.green_button_idle"));
+        button.X = x;
+        button.Y = y;
+        button.Title = title;
+        button.Font = GUIFont.Load("font.floraless_stroked_64pt");
+        button.TitleColor = Colours.WHITE;
+        button.SetBGImageForState(GUIButton.State.Down, GUIImage.Load("image.green_button_down"));
+        button.SetListener(this);
+        parent.AddSubview(button);
+        return button;
+    }
+
     public void EnterState(BaseState state)
     {
         switch(state)

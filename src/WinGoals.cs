@@ -46,6 +46,27 @@ public class WinGoals : Win {
 	//====================================
 	//! WinGoals functions
 	//====================================
+	/// <summary>
+	/// The clerk stands above the menu, whose filler lists the level's goals.
+	/// </summary>
+	public WinGoals(SnackAttack level) : base(WinType.GOALS, WinAnim.POPIN, true, false, new Rect(X_OFFSET, Y_OFFSET, FULL_WIDTH, FULL_HEIGHT)) {
+		m_level = level;
+		m_clerk_present = GUIImage.Load("image.clerk_present");
+		m_clerk_shrug = GUIImage.Load("image.clerk_shrug");
+		m_clerk_thumbs_up = GUIImage.Load("image.clerk_thumbs_up");
+		m_clerk_cheer = GUIImage.Load("image.clerk_cheer");
+
+		m_decoration = new ImageView(m_clerk_present);
+		m_base.AddSubview(m_decoration);
+
+		m_bg = new ImageView(new Rect(0, BG_Y, MENU_WIDTH, MENU_HEIGHT), GUIImage.Load("image.pause_bg"));
+		m_base.AddSubview(m_bg);
+
+		m_filler = new FillerGoals(new Vector2(FILLER_X, FILLER_Y));
+		m_filler.m_finish_state = FillerFinish;
+		m_base.AddSubview(m_filler);
+	}
+
 	public override void StateChanged(BaseState state) {
 		switch (state) {
 		case BaseState.SETUP:

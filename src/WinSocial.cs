@@ -47,6 +47,44 @@ public class WinSocial
 	public	FillerSocial				m_filler;
 	public	GUIButton					m_title_button;
 
+	/// <summary>
+	/// The clerk stands above the menu: heading, sound and music toggles, the filler, then the Title
+	/// and Resume buttons.
+	/// </summary>
+	public WinSocial() : base(WinType.SOCIAL, WinAnim.POPIN, true, false, new Rect(X_OFFSET, Y_OFFSET, FULL_WIDTH, FULL_HEIGHT)) {
+		m_decoration = new ImageView(GUIImage.Load("image.clerk_pause"));
+		m_base.AddSubview(m_decoration);
+
+		m_bg = new ImageView(new Rect(0, BG_Y, MENU_WIDTH, MENU_HEIGHT), GUIImage.Load("image.pause_bg"));
+		m_base.AddSubview(m_bg);
+
+		m_heading = new LabelView(new Rect(0, HEADING_Y, MENU_WIDTH, 24), GUIFont.Load("font.floraless_stroked_64pt"), "Share");
+		m_heading.TextColor = Colours.MENU_WHITE;
+		m_heading.TextAnchor = GUIAnchor.Middle;
+		m_bg.AddSubview(m_heading);
+
+		m_sound_button = new GUIButton(GUIImage.Load("image.settings_button_sound_on_idle"));
+		m_sound_button.X = CENTER - AUDIO_OFFSET / 2 - m_sound_button.Width;
+		m_sound_button.Y = AUDIO_Y;
+		m_sound_button.SetListener(this);
+		m_bg.AddSubview(m_sound_button);
+
+		m_music_button = new GUIButton(GUIImage.Load("image.settings_button_music_on_idle"));
+		m_music_button.X = CENTER + AUDIO_OFFSET / 2;
+		m_music_button.Y = AUDIO_Y;
+		m_music_button.SetListener(this);
+		m_bg.AddSubview(m_music_button);
+
+		m_filler = new FillerSocial();
+		m_filler.Origin = new Vector2(FILLER_X, FILLER_Y);
+		m_filler.m_finish_state = FillerFinish;
+		m_bg.AddSubview(m_filler);
+
+		m_title_button = AddMenuButton(m_bg, "Title", TITLE_X, BUTTON_Y);
+		m_go_button = AddMenuButton(m_bg, "Resume", RESUME_X, BUTTON_Y);
+		Refresh();
+	}
+
 	public override void StateChanged(BaseState state)
 	{
 		switch(state)

@@ -124,6 +124,158 @@ public class WinSummary : Win, GUIButton.Listener
 	
 	private MaxLevelDialogueViewController m_dialogue_maxlevel;
 	
+	/// <summary>
+	/// The layout: a window centred on screen, the clerk above a menu whose cover holds the level's
+	/// summary and the XP bar, the flyers below the cover and the go button at the bottom.
+	/// </summary>
+	static WinSummary()
+	{
+		FULL_WIDTH = 280;
+		FULL_HEIGHT = 560;
+		X_OFFSET = (Const.SCREEN_W - FULL_WIDTH) / 2;
+		Y_OFFSET = (Const.SCREEN_H - FULL_HEIGHT) / 2;
+		MENU_WIDTH = FlyerView.WIDTH;
+		MENU_HALF_WIDTH = MENU_WIDTH / 2;
+		BG_Y = 144;
+		MENU_HEIGHT = FULL_HEIGHT - BG_Y;
+		MENU_X = (FULL_WIDTH - MENU_WIDTH) / 2;
+		MENU_Y = BG_Y;
+		MENU_ORIGIN = new Vector2(MENU_X, MENU_Y);
+		MENU_PADDING = 8;
+		MENU_COVER_HEIGHT = 104;
+		MENU_FLYER_OFFSET = 8;
+		FILLER_PADDING = 4;
+		HEADING_Y = 6;
+		HEADING_HEIGHT = 20;
+		TEXT_WIDTH = MENU_WIDTH - MENU_PADDING * 2;
+		SUMMARY_X = (MENU_WIDTH - SUMMARY_WIDTH) / 2;
+		FILL_HEIGHT = 12;
+		FILL_X = (MENU_WIDTH - FILL_WIDTH) / 2;
+		FILL_Y = SUMMARY_Y + SUMMARY_HEIGHT + 6;
+		LEVEL_Y = FILL_Y + FILL_HEIGHT;
+		LEVEL_SCALE = new Vector2(1.25f, 1.25f);
+		BUTTON_Y = MENU_HEIGHT - 48;
+	}
+
+	/// <summary>
+	/// Builds the summary of the level just played: its scores as XP sliders that count up into the
+	/// XP bar from where the player stood before the level, a reward flyer for each level gained,
+	/// then the high scores and stage select flyers behind their tabs.
+	/// </summary>
+	public WinSummary(GUIView parent) : base(WinType.SUMMARY, WinAnim.POPIN, false, false, new Rect(X_OFFSET, Y_OFFSET, FULL_WIDTH, FULL_HEIGHT))
+	{
+		m_parent = parent;
+		m_flyers = new List<FlyerView>();
+		m_xp_sliders = new List<XPView>();
+		m_view_state = FlyerType.DEBUG;
+		Avatar player = FTModel.Player;
+
+		m_decoration = new ImageView(GUIImage.Load("image.clerk_present"));
+		m_base.AddSubview(m_decoration);
+
+		m_menu = new GUIView(MENU_X, MENU_Y, MENU_WIDTH, MENU_HEIGHT);
+		m_base.AddSubview(m_menu);
+		m_bg = new ImageView(new Rect(0, 0, MENU_WIDTH, MENU_HEIGHT), GUIImage.Load("image.summary_bg"));
+		m_menu.AddSubview(m_bg);
+		m_flyer_clipper = new GUIView(0, 0, MENU_WIDTH, MENU_HEIGHT);
+		m_flyer_clipper.ClipSubviews = true;
+		m_menu.AddSubview(m_flyer_clipper);
+		m_bg_cover = new ImageView(new Rect(0, 0, MENU_WIDTH, MENU_COVER_HEIGHT), GUIImage.Load("image.summary_cover"));
+		m_menu.AddSubview(m_bg_cover);
+		m_bg_cover_overlay = new ImageView(new Rect(0, 0, MENU_WIDTH, MENU_COVER_HEIGHT), GUIImage.Load("image.summary_cover_overlay"));
+		m_bg_cover_overlay.HandlesEvents = false;
+		m_bg_cover.AddSubview(m_bg_cover_overlay);
+
+		m_heading = SummaryLabel(m_bg_cover, new Rect(MENU_PADDING, HEADING_Y, TEXT_WIDTH, HEADING_HEIGHT), "Delivery Summary");
+		m_image_summary_intro = new ImageView(new Rect(SUMMARY_X, SUMMARY_Y, SUMMARY_INTRO_WIDTH, SUMMARY_HEIGHT), GUIImage.Load("image.summary_intro"));
+		m_image_summary_intro.Hidden = player.JustPlayedALevel;
+		m_bg_cover.AddSubview(m_image_summary_intro);
+
+		m_summary_panel = new GUIView(SUMMARY_X, SUMMARY_Y, SUMMARY_WIDTH, SUMMARY_HEIGHT);
+		m_summary_panel.Hidden = !player.JustPlayedALevel;
+		m_bg_cover.AddSubview(m_summary_panel);
+		m_animal_label = SummaryLabel(m_summary_panel, new Rect(ANIMAL_X, LABELS_Y, ANIMAL_WIDTH, LABELS_HEIGHT), "Animal");
+		m_animal_icon = new ImageView(new Rect(ANIMAL_X + (ANIMAL_WIDTH - ANIMAL_SIZE) / 2, ANIMAL_Y, ANIMAL_SIZE, ANIMAL_SIZE), GUIImage.Load(AnimalModel.GetIconName(player.animal)));
+		m_summary_panel.AddSubview(m_animal_icon);
+		m_badge_label = SummaryLabel(m_summary_panel, new Rect(BADGE_X, LABELS_Y, BADGE_WIDTH, LABELS_HEIGHT), "Badge");
+		m_badge_icon = new ImageView(new Rect(BADGE_X + (BADGE_WIDTH - BADGE_SIZE) / 2, BADGE_Y, BADGE_SIZE, BADGE_SIZE), GUIImage.Load(BadgeModel.GetIconName(player.badge)));
+		m_summary_panel.AddSubview(m_badge_icon);
+		m_score_label = SummaryLabel(m_summary_panel, new Rect(SCORE_X, LABELS_Y, SCORE_WIDTH, LABELS_HEIGHT), "Score");
+		m_player_score = SummaryLabel(m_summary_panel, new Rect(SCORE_X, SCORE_Y, SCORE_WIDTH, SCORE_SIZE), Util.GetCommadScore(player.score.m_level_score));
+
+		m_xp_bg = new ImageView(new Rect(FILL_X, FILL_Y, FILL_WIDTH, FILL_HEIGHT), GUIImage.Load("image.bar_bg"));
+		m_bg_cover.AddSubview(m_xp_bg);
+		m_xp_clipper = new GUIView(0, 0, FILL_WIDTH, FILL_HEIGHT);
+		m_xp_clipper.ClipSubviews = true;
+		m_xp_bg.AddSubview(m_xp_clipper);
+		m_xp_fill = new ImageView(new Rect(0, 0, FILL_WIDTH, FILL_HEIGHT), GUIImage.Load("image.bar_fill"));
+		m_xp_clipper.AddSubview(m_xp_fill);
+		m_xp_level = SummaryLabel(m_bg_cover, new Rect(MENU_PADDING, LEVEL_Y, TEXT_WIDTH, LABELS_HEIGHT), "");
+
+		m_tabs = new GUIButton[2];
+		m_tabs[0] = AddMenuButton(m_menu, "", MENU_PADDING, MENU_COVER_HEIGHT - LABELS_HEIGHT);
+		m_tabs[0].BGImage = GUIImage.Load("image.summary_tab_scores_inactive");
+		m_tabs[1] = AddMenuButton(m_menu, "", MENU_HALF_WIDTH, MENU_COVER_HEIGHT - LABELS_HEIGHT);
+		m_tabs[1].BGImage = GUIImage.Load("image.summary_tab_stage_inactive");
+		m_tab_underline = new ImageView(GUIImage.Load("image.summary_tab_underline"));
+		m_tab_underline.Origin = new Vector2(0, MENU_COVER_HEIGHT);
+		m_menu.AddSubview(m_tab_underline);
+		DisableTabs();
+
+		m_go_outline = new ImageView(GUIImage.Load("image.placeholder_button_long"));
+		m_go_outline.Origin = new Vector2((MENU_WIDTH - m_go_outline.Width) / 2, BUTTON_Y);
+		m_menu.AddSubview(m_go_outline);
+		m_go_button = AddMenuButton(m_menu, "", 0, BUTTON_Y);
+		m_go_button.BGImage = GUIImage.Load("image.green_button_long_idle");
+		m_go_button.SetBGImageForState(GUIButton.State.Down, GUIImage.Load("image.green_button_long_down"));
+		m_go_button.X = (MENU_WIDTH - m_go_button.Width) / 2;
+		m_go_button.Hidden = true;
+		m_go_button.Alpha = 0;
+
+		Vector2 flyer_origin = new Vector2(0, MENU_COVER_HEIGHT + MENU_FLYER_OFFSET - FILLER_PADDING);
+		m_flyer_scores = new FlyerScoresView(flyer_origin);
+		AddFlyer(m_flyer_scores);
+		m_flyer_delivery = new FlyerDeliveryView(flyer_origin);
+		AddFlyer(m_flyer_delivery);
+
+		m_display_level = player.JustPlayedALevel ? player.oldLevel : player.level;
+		m_display_xp = player.JustPlayedALevel ? player.oldXP : player.currentXP;
+		m_display_next_xp = player.IsMaxLevel(m_display_level) ? 1 : UnlockModel.GetXPRequiredForLevel(m_display_level + 1);
+		RefreshXPClipper();
+		RefreshXPText();
+
+		if (player.JustPlayedALevel) {
+			for (int level = player.oldLevel + 1; level <= player.level; level++) {
+				AddFlyer(new FlyerRewardView(flyer_origin, level, UnlockModel.GetRewardTypeForLevel(level)));
+			}
+			LevelScoreModel score = player.score;
+			AddScoreSlider("Level Score", score.m_level_score_times, score.m_level_score);
+			AddScoreSlider("High Score", score.m_high_score_times, score.m_high_score);
+			AddScoreSlider("Friend Score", score.m_friend_score_times, score.m_friend_score);
+			AddScoreSlider("Goals", score.m_goals_score_times, score.m_goals_score);
+			AddScoreSlider("Bonus", score.m_bonus_score_times, score.m_bonus_score);
+			if (m_xp_sliders.Count > 0) {
+				m_xp_sliders[m_xp_sliders.Count - 1].m_last_slider = true;
+			}
+		}
+	}
+
+	private LabelView SummaryLabel(GUIView parent, Rect frame, string text)
+	{
+		LabelView label = new LabelView(frame, GUIFont.Load("font.helvetica_stroked_40pt"), text);
+		label.TextColor = Colours.MENU_WHITE;
+		label.TextAnchor = GUIAnchor.Middle;
+		parent.AddSubview(label);
+		return label;
+	}
+
+	private void AddScoreSlider(string type, int quantity, int xp)
+	{
+		if (xp > 0) {
+			AddSlider(new XPView(new Vector2((MENU_WIDTH - XPView.WIDTH) / 2, SUMMARY_Y), type, quantity, xp));
+		}
+	}
+
 	protected override void Update()
 	{
 		// having this be only in update is a bit shit. Works, but there's a delay.
@@ -644,7 +796,7 @@ public class XPView : GUIView
 	public const float XP_SFX_ITERATION = 0.5f;
 	public const float XP_SFX_PITCH_INCREMENT = 0.015f;
 	
-	public static Vector2 AREA;
+	public static Vector2 AREA = new Vector2(WIDTH, HEIGHT);
 	
 	public TSM<BaseState> m_tsm;
 	

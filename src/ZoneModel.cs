@@ -13,11 +13,11 @@ public class ZoneModel
 	static private string BACKYARD_DESCRIPTION    = "Compete all levels in the backyard to unlock the Safari and earn all these animal badges!";
 	static private AnimalType[] BACKYARD_ANIMALS  = new AnimalType[ 5 ] 
 	{ 
-		AnimalType.CRAB,
-		AnimalType.FROG,
-		AnimalType.RACCOON,
 		AnimalType.DOG,
-		AnimalType.BEE,
+		AnimalType.CAT,
+		AnimalType.RABBIT,
+		AnimalType.MOUSE,
+		AnimalType.PARROT,
 	};
 	/// <summary>
 	/// Highlight rectangle in tableau image coordinates, given as x, y, width, height.
@@ -29,11 +29,11 @@ public class ZoneModel
 	static private string SAFARI_TABLEAU        = "image.tableau_safari";
 	static private AnimalType[] SAFARI_ANIMALS  = new AnimalType[ 5 ] 
 	{ 
-		AnimalType.RAM,
-		AnimalType.OSTRICH,
-		AnimalType.PARROT,
-		AnimalType.ZEBRA,
-		AnimalType.ANTELOPE,
+		AnimalType.LION,
+		AnimalType.ELEPHANT,
+		AnimalType.MONKEY,
+		AnimalType.WARTHOG,
+		AnimalType.FLAMINGO,
 	};
 	static private Rect SAFARI_HIGHLIGHT        = new Rect( 0, 0, 440, 203 );
 	
@@ -42,11 +42,11 @@ public class ZoneModel
 	static private string TUNDRA_TABLEAU        = "image.tableau_tundra";
 	static private AnimalType[] TUNDRA_ANIMALS  = new AnimalType[ 5 ] 
 	{ 
-		AnimalType.PENGUIN,
-		AnimalType.POLARBEAR,
-		AnimalType.FLAMINGO,
-		AnimalType.WALRUS,
-		AnimalType.HIPPO,
+		AnimalType.BEAVER,
+		AnimalType.FOX,
+		AnimalType.BEAR,
+		AnimalType.SQUIRREL,
+		AnimalType.RAM,
 	};
 	static private Rect TUNDRA_HIGHLIGHT        = new Rect( 0, 125, 440, 194 );
 	

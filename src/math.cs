@@ -1,6 +1,8 @@
 using UnityEngine;
 
 public class Math {
+    public const double PI = System.Math.PI;
+
     public Math() {
     }
     

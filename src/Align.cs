@@ -1,0 +1,8 @@
+public enum Align {
+	NONE,
+	LEFT,
+	CENTER,
+	RIGHT,
+	TOP,
+	BOTTOM
+}

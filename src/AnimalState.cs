@@ -1,0 +1,7 @@
+public enum AnimalState {
+	INVISIBLE,
+	MOVING,
+	HOLD,
+	EATING,
+	GONE
+}

@@ -1,0 +1,15 @@
+/// <summary>
+/// Badges in BadgeModel's row order; NONE, DEFAULT and DEBUG follow them.
+/// </summary>
+public enum BadgeType {
+	ROOKIE,
+	JOKER,
+	FINISHER,
+	GOLDER,
+	CLOCKER,
+	ALCHEMIST,
+	SHAPER,
+	NONE,
+	DEFAULT,
+	DEBUG
+}

@@ -1,0 +1,7 @@
+public enum BaseState {
+	SETUP,
+	ENTERING,
+	IDLE,
+	EXITING,
+	GONE
+}

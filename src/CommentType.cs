@@ -1,0 +1,6 @@
+public enum CommentType {
+	COMMENT,
+	TUTORIAL,
+	GOAL,
+	BADGE
+}

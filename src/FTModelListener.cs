@@ -1,0 +1,5 @@
+/// <summary>
+/// Registered with FTModel.AddListener.
+/// </summary>
+public interface FTModelListener {
+}

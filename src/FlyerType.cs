@@ -1,0 +1,6 @@
+public enum FlyerType {
+	DELIVERY,
+	REWARD,
+	SCORES,
+	DEBUG
+}

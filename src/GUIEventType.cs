@@ -1,0 +1,9 @@
+public enum GUIEventType {
+	MouseDown,
+	MouseDragged,
+	MouseUp,
+	MouseEnter,
+	MouseExit,
+	GainedFocus,
+	LostFocus
+}

@@ -1,0 +1,9 @@
+public enum GUILineBreakMode {
+	Clip,
+	WordWrap,
+	CharacterWrap,
+	HeadTruncation,
+	TailTruncation,
+	MiddleTruncation,
+	DavesSpecialExceptionSauce
+}

@@ -1,0 +1,3 @@
+public enum GameMode {
+	SNACK_ATTACK
+}

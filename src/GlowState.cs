@@ -1,0 +1,6 @@
+public enum GlowState {
+	GROWING,
+	IDLE,
+	SHRINKING,
+	GONE
+}

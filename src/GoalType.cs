@@ -1,0 +1,5 @@
+/// <summary>
+/// The slot of one of the level's three current goals.
+/// </summary>
+public enum GoalType {
+}

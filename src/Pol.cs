@@ -1,0 +1,5 @@
+public enum Pol {
+	DEFAULT,
+	POSITIVE,
+	NEGATIVE
+}

@@ -1,0 +1,6 @@
+public enum PostState {
+	DEFAULT,
+	PRESSED,
+	GROWING,
+	EXTRA_EAT
+}

@@ -1,0 +1,9 @@
+public enum RewardType {
+	NONE,
+	XP,
+	ANIMAL,
+	BADGE,
+	POWERUP,
+	ZONE_PIECE,
+	MODE
+}

@@ -1,0 +1,6 @@
+public enum ShakeType {
+	DEFAULT,
+	BOMB,
+	MOWER,
+	SNOWBALL
+}

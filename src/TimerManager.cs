@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Runs every started Timer each frame on FTTime's clock. Cleanup drops them all, as a change of game
+/// state does.
+/// </summary>
+public static class TimerManager
+{
+	private static List<Timer> s_timers = new List<Timer>();
+
+	public static void Init() {
+		s_timers = new List<Timer>();
+	}
+
+	public static void Add(Timer timer) {
+		s_timers.Add(timer);
+	}
+
+	public static void Update() {
+		// A callback may start new timers or clean up; the copy keeps this pass to the timers due now.
+		List<Timer> timers = s_timers;
+		foreach (Timer timer in timers.ToArray()) {
+			if (timers == s_timers && timers.Contains(timer) && !timer.Tick(FTTime.deltaTime)) {
+				timers.Remove(timer);
+			}
+		}
+	}
+
+	public static void Cleanup() {
+		s_timers = new List<Timer>();
+	}
+}

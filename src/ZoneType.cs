@@ -1,0 +1,9 @@
+/// <summary>
+/// Zones in ZoneModel's row order.
+/// </summary>
+public enum ZoneType {
+	BACKYARD,
+	SAFARI,
+	TUNDRA,
+	DEBUG
+}
