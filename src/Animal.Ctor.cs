@@ -37,12 +37,15 @@ public partial class Animal
     }
 
     /// <summary>
-    /// Heads for the next food of the path, a (row, column) cell of the grid.
+    /// Heads for the next food of the path, a (row, column) cell of the grid, which becomes the
+    /// animal's cell.
     /// </summary>
     public void AssignNewTarget()
     {
         Vector2 cell = path[pathIndex];
-        target = CellOrigin((int)cell.x, (int)cell.y);
+        row = (int)cell.x;
+        column = (int)cell.y;
+        target = CellOrigin(row, column);
         pathIndex++;
     }
 

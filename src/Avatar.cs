@@ -222,8 +222,9 @@ public class Avatar
 	}
 	
 	/// <summary>
-	/// Makes this a new player: level 1 with sound and music on, no badge, nothing played, the
-	/// NEWUSER_TABLE rewards, an untouched record for every goal and the first three goals open to it.
+	/// Makes this a new player: level 1 with sound and music on, nothing played, the
+	/// NEWUSER_TABLE rewards with the rookie badge on, an untouched record for every goal and the first
+	/// three goals open to it.
 	/// </summary>
 	public Avatar Init()
 	{
@@ -235,7 +236,7 @@ public class Avatar
 		animal				= AnimalType.DOG;
 		unlocked_animal		= AnimalType.DEBUG;
 		zone				= ZoneType.BACKYARD;
-		badge				= BadgeType.NONE;
+		badge				= BadgeType.ROOKIE;
 		m_longest_combo		= 0;
 		m_sound_enabled		= true;
 		m_music_enabled		= true;

@@ -303,15 +303,15 @@ public class Board:GUIView
 			level.combosSides[post.wall]++;
 			// During the tutorial a first successful tap dismisses the introductory comments of
 			// priority 100003 or 100004, but only while they are idle on screen.
-			if(FTModel.Player.badge == BadgeType.NONE && !FTModel.Player.IsGoalCompleted(GoalID.GETTING_STARTED) && this.level.comment != null && this.level.comment.tsm.State == BaseState.IDLE){
+			if(FTModel.Player.badge == BadgeType.ROOKIE && !FTModel.Player.IsGoalCompleted(GoalID.GETTING_STARTED) && this.level.comment != null && this.level.comment.tsm.State == BaseState.IDLE){
                 if(this.level.comment.priority == 100003 || this.level.comment.priority == 100004){
                     this.level.comment.Exit();
                 }
             }
 			
-			// Hint uses are only counted for players without a badge; a tap can match both glows
-			// and count twice.
-			if(FTModel.Player.badge == BadgeType.NONE){
+			// Hint uses are only counted for rookies, who are shown the hints; a tap can match both
+			// glows and count twice.
+			if(FTModel.Player.badge == BadgeType.ROOKIE){
 				if(hintAnimalGlow!=null && hintAnimalGlow.Matches(post)){
 					level.hintUses++;
 				}

@@ -15,6 +15,7 @@ public class FillerBonusGame : Filler
 		m_controller_game = game;
 		m_controller_game.GameOverDelegate = BonusGameViewController_GameOver;
 		AddSubview(m_controller_game.View);
+		m_tsm.State = BaseState.SETUP;
 	}
 
 	public override void StateChanged(BaseState state)

@@ -56,6 +56,7 @@ public partial class FillerGoals
 		m_goals_button.SetBGImageForState(GUIButton.State.Down, GUIImage.Load("image.green_button_long_down"));
 		m_goals_button.SetListener(this);
 		AddSubview(m_goals_button);
+		m_tsm.State = BaseState.SETUP;
 	}
 
 	/// <summary>

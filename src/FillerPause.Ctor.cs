@@ -48,5 +48,6 @@ public partial class FillerPause
 			m_goal_captions[i].LineBreakMode = GUILineBreakMode.WordWrap;
 			m_goal_panels[i].AddSubview(m_goal_captions[i]);
 		}
+		m_tsm.State = BaseState.SETUP;
 	}
 }

@@ -61,6 +61,7 @@ public class FillerSocial : Filler, ButtonListener
 		m_image_sash_overlay_facebook = AddSash("image.social_sash_overlay", FACEBOOK_X, FACEBOOK_Y);
 		m_image_sash_twitter = AddSash("image.social_sash", TWITTER_X, TWITTER_Y);
 		m_image_sash_overlay_twitter = AddSash("image.social_sash_overlay", TWITTER_X, TWITTER_Y);
+		m_tsm.State = BaseState.SETUP;
 	}
 
 	private ButtonView AddButton(string service, float x, float y)

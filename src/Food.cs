@@ -637,7 +637,7 @@ public partial class Food : GUIView
 			grid.board.level.RegisterPowerup(powerup);
 			PowerUpper.PowerupUsed(powerup);
 
-			if (FTModel.Player.badge == BadgeType.DEFAULT &&
+			if (FTModel.Player.badge == BadgeType.ROOKIE &&
 				grid.board.hintPowerupGlow != null &&
 				grid.board.hintPowerupGlow.Matches(this))
 			{
@@ -645,7 +645,7 @@ public partial class Food : GUIView
 				grid.board.level.CheckAllGoals();
 			}
 
-			if (FTModel.Player.badge == BadgeType.DEFAULT &&
+			if (FTModel.Player.badge == BadgeType.ROOKIE &&
 				!FTModel.Player.IsGoalCompleted(GoalID.GETTING_STARTED) && 
 				(grid.board.level.comment != null && 
 				grid.board.level.comment.priority == 100005))

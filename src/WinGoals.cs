@@ -49,7 +49,7 @@ public class WinGoals : Win {
 	/// <summary>
 	/// The clerk stands above the menu, whose filler lists the level's goals.
 	/// </summary>
-	public WinGoals(SnackAttack level) : base(WinType.GOALS, WinAnim.POPIN, true, false, new Rect(X_OFFSET, Y_OFFSET, FULL_WIDTH, FULL_HEIGHT)) {
+	public WinGoals(SnackAttack level) : base(WinType.GOALS, WinAnim.POPIN, false, true, new Rect(X_OFFSET, Y_OFFSET, FULL_WIDTH, FULL_HEIGHT)) {
 		m_level = level;
 		m_clerk_present = GUIImage.Load("image.clerk_present");
 		m_clerk_shrug = GUIImage.Load("image.clerk_shrug");
@@ -65,6 +65,7 @@ public class WinGoals : Win {
 		m_filler = new FillerGoals(new Vector2(FILLER_X, FILLER_Y));
 		m_filler.m_finish_state = FillerFinish;
 		m_base.AddSubview(m_filler);
+		m_tsm.State = BaseState.SETUP;
 	}
 
 	public override void StateChanged(BaseState state) {

@@ -77,6 +77,7 @@ public class WinPause : Win {
 		m_title_button = AddMenuButton(m_bg, "Title", TITLE_X, BUTTON_Y);
 		m_go_button = AddMenuButton(m_bg, "Resume", RESUME_X, BUTTON_Y);
 		Refresh();
+		m_tsm.State = BaseState.SETUP;
 	}
 
 	public override void StateChanged(BaseState state) {

@@ -258,6 +258,7 @@ public class WinSummary : Win, GUIButton.Listener
 				m_xp_sliders[m_xp_sliders.Count - 1].m_last_slider = true;
 			}
 		}
+		m_tsm.State = BaseState.SETUP;
 	}
 
 	private LabelView SummaryLabel(GUIView parent, Rect frame, string text)

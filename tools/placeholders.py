@@ -1,7 +1,7 @@
 #!/usr/bin/env python3
 """Writes the game's placeholder assets into Resources/ from Resources/placeholders.txt.
 
-Each line of the list is: BUNDLE KIND NAME [ARGS]. The art is blank and the sounds are silent; each
+Each line of the list is: BUNDLE KIND NAME [ARGS], where NAME may hold {a,b} and {0..9} ranges. The art is blank and the sounds are silent; each
 asset only has the form and size the game reads (shared/GAPS.md section 7):
   texture NAME WxH              a blank PNG
   image   NAME WxH              an image record over the blank texture "texture.blank" (Common)
@@ -11,7 +11,7 @@ asset only has the form and size the game reads (shared/GAPS.md section 7):
                                 an animation showing its images and playing its sounds on frame 1
   text    NAME TEXT...          a text asset
 """
-import base64, os, struct, sys, zlib
+import base64, os, re, shutil, struct, sys, zlib
 
 ROOT = os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "Resources")
 
@@ -59,6 +59,17 @@ def slam(w, h, frames, images, sounds):
     count = 2 * len(images) + len(sounds) + frames
     return base64.b64encode(out + struct.pack(">I", count) + code).decode()
 
+def expand(name):
+    m = re.search(r"\{([^{}]*)\}", name)
+    if not m:
+        return [name]
+    if ".." in m.group(1):
+        low, high = m.group(1).split("..")
+        options = [str(i) for i in range(int(low), int(high) + 1)]
+    else:
+        options = m.group(1).split(",")
+    return [n for o in options for n in expand(name[:m.start()] + o + name[m.end():])]
+
 def write(bundle, name, ext, data):
     folder = os.path.join(ROOT, bundle)
     os.makedirs(folder, exist_ok=True)
@@ -66,28 +77,35 @@ def write(bundle, name, ext, data):
         f.write(data)
 
 def main():
+    # The bundles are written anew; DB/ holds the game's data and stays.
+    for entry in os.listdir(ROOT):
+        if entry != "DB" and os.path.isdir(os.path.join(ROOT, entry)):
+            shutil.rmtree(os.path.join(ROOT, entry))
     with open(os.path.join(ROOT, "placeholders.txt")) as f:
         for line in f:
             words = line.split()
             if not words or words[0].startswith("#"):
                 continue
-            bundle, kind, name, args = words[0], words[1], words[2], words[3:]
-            if kind == "texture":
-                write(bundle, name, ".png", png(*size(args[0])))
-            elif kind == "image":
-                write(bundle, name, ".txt", image(*size(args[0])))
-            elif kind == "font":
-                write(bundle, name, ".txt", font(int(args[0])))
-                write(bundle, "texture" + name[name.index("."):], ".png", png(1, 1))
-            elif kind == "sound":
-                write(bundle, name, ".wav", wav(float(args[0])))
-            elif kind == "slam":
-                parts = [a.split("=", 1) for a in args[2:]]
-                write(bundle, name, ".txt", slam(*size(args[0]), int(args[1]),
-                      [v for k, v in parts if k == "image"], [v for k, v in parts if k == "sound"]))
-            elif kind == "text":
-                write(bundle, name, ".txt", " ".join(args) + "\n")
-            else:
-                sys.exit("unknown kind: " + line)
+            for name in expand(words[2]):
+                make(words[0], words[1], name, words[3:], line)
+
+def make(bundle, kind, name, args, line):
+    if kind == "texture":
+        write(bundle, name, ".png", png(*size(args[0])))
+    elif kind == "image":
+        write(bundle, name, ".txt", image(*size(args[0])))
+    elif kind == "font":
+        write(bundle, name, ".txt", font(int(args[0])))
+        write(bundle, "texture" + name[name.index("."):], ".png", png(1, 1))
+    elif kind == "sound":
+        write(bundle, name, ".wav", wav(float(args[0])))
+    elif kind == "slam":
+        parts = [a.split("=", 1) for a in args[2:]]
+        write(bundle, name, ".txt", slam(*size(args[0]), int(args[1]),
+              [v for k, v in parts if k == "image"], [v for k, v in parts if k == "sound"]))
+    elif kind == "text":
+        write(bundle, name, ".txt", " ".join(args) + "\n")
+    else:
+        sys.exit("unknown kind: " + line)
 
 main()
