@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -32,6 +33,31 @@ public class PlayerRun
 			Output = process.StandardOutput.ReadToEnd() + stderr;
 			process.WaitForExit();
 		}
+	}
+
+	/// <summary>
+	/// From the title to the end of a first level: Play, Start Feeding, three taps on every post of
+	/// the four walls, the 90 s clock, then Continue on the goals.
+	/// </summary>
+	public static string LevelScript()
+	{
+		StringBuilder sb = new StringBuilder("wait 20\ntap 500 500\ntap 500 500\nwait 600\ntap 512 567\nwait 120\n");
+		for (int round = 0; round < 3; round++) {
+			for (int i = 0; i < 8; i++) {
+				int along = 352 + 32 * (i + 1) + 16;
+				sb.Append("tap " + along + " 304\ntap " + along + " 592\ntap 368 " + (along - 64) + "\ntap 656 " + (along - 64) + "\nwait 10\n");
+			}
+		}
+		return sb.Append("wait 6000\ntap 512 567\nwait 300\ntap 512 567\nwait 600\n").ToString();
+	}
+
+	/// <summary>The progress the run saved, as the game restores it.</summary>
+	public Avatar Saved()
+	{
+		UnityEngine.PlayerPrefs.FilePath = PrefsFile;
+		Avatar player = new Avatar();
+		SavedProgress.Load(player);
+		return player;
 	}
 
 	public void Has(string text)
