@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -15,24 +16,78 @@ public class PlayerRun
 	public string Output;
 	public string PrefsFile;
 
+	private Process m_process;
+
+	/// <summary>
+	/// Plays the script to its end; with a null script the Player takes commands from Send.
+	/// </summary>
 	public PlayerRun(string script, string prefs = null)
 	{
 		PrefsFile = prefs ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
-		string scriptFile = Path.GetTempFileName();
-		File.WriteAllText(scriptFile, script);
 		ProcessStartInfo start = new ProcessStartInfo("dotnet");
 		start.ArgumentList.Add(Path.Combine(System.AppContext.BaseDirectory, "Player.dll"));
-		start.ArgumentList.Add(scriptFile);
+		if (script != null) {
+			string scriptFile = Path.GetTempFileName();
+			File.WriteAllText(scriptFile, script);
+			start.ArgumentList.Add(scriptFile);
+		}
 		start.ArgumentList.Add("--prefs");
 		start.ArgumentList.Add(PrefsFile);
 		start.WorkingDirectory = Path.GetTempPath();
+		start.RedirectStandardInput = true;
 		start.RedirectStandardOutput = true;
 		start.RedirectStandardError = true;
-		using (Process process = Process.Start(start)) {
-			string stderr = process.StandardError.ReadToEndAsync().Result;
-			Output = process.StandardOutput.ReadToEnd() + stderr;
-			process.WaitForExit();
+		m_process = Process.Start(start);
+		Output = "";
+		if (script != null) {
+			Finish();
 		}
+	}
+
+	public void Send(string commands)
+	{
+		m_process.StandardInput.Write(commands);
+		m_process.StandardInput.Flush();
+	}
+
+	/// <summary>
+	/// The view tree as it stands after the commands sent so far; a second dump marks its end.
+	/// </summary>
+	public string Dump()
+	{
+		Send("dump\ndump\n");
+		StringBuilder dump = new StringBuilder();
+		int windows = 0;
+		for (string line = m_process.StandardOutput.ReadLine(); line != null; line = m_process.StandardOutput.ReadLine()) {
+			Output += line + "\n";
+			if (line.StartsWith("GUIWindow") && ++windows == 2) {
+				break;
+			}
+			if (windows == 1) {
+				dump.Append(line).Append('\n');
+			}
+		}
+		return dump.ToString();
+	}
+
+	/// <summary>
+	/// The centre of the first view named name in a dump, as "X Y".
+	/// </summary>
+	public static string Centre(string dump, string name)
+	{
+		Match m = Regex.Match(dump, " " + Regex.Escape(name) + @" \(([-\d.]+),([-\d.]+),([-\d.]+),([-\d.]+)\)");
+		Assert.True(m.Success, "no view " + name + " in:\n" + dump);
+		float x = float.Parse(m.Groups[1].Value), y = float.Parse(m.Groups[2].Value);
+		return (int)(x + float.Parse(m.Groups[3].Value) / 2) + " " + (int)(y + float.Parse(m.Groups[4].Value) / 2);
+	}
+
+	/// <summary>Ends the input and keeps all the Player printed.</summary>
+	public void Finish()
+	{
+		m_process.StandardInput.Close();
+		System.Threading.Tasks.Task<string> stderr = m_process.StandardError.ReadToEndAsync();
+		Output += m_process.StandardOutput.ReadToEnd() + stderr.Result;
+		m_process.WaitForExit();
 	}
 
 	/// <summary>
