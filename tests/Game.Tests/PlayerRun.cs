@@ -120,6 +120,17 @@ public class PlayerRun
 		Assert.True(Output.Contains(text), "missing \"" + text + "\" in:\n" + Output);
 	}
 
+	/// <summary>The texts are printed one after the other.</summary>
+	public void InOrder(params string[] texts)
+	{
+		int at = 0;
+		foreach (string text in texts) {
+			int found = Output.IndexOf(text, at);
+			Assert.True(found >= 0, "missing \"" + text + "\" after " + at + " in:\n" + Output);
+			at = found + text.Length;
+		}
+	}
+
 	public void NoError()
 	{
 		Assert.False(Output.Contains("ErrorState"), "an error state in:\n" + Output);
