@@ -250,6 +250,7 @@ public class WinSummary : Win, GUIButton.Listener
 			}
 			LevelScoreModel score = player.score;
 			AddScoreSlider("Level Score", score.m_level_score_times, score.m_level_score);
+			AddScoreSlider("Global Score", score.m_global_score_times, score.m_global_score);
 			AddScoreSlider("High Score", score.m_high_score_times, score.m_high_score);
 			AddScoreSlider("Friend Score", score.m_friend_score_times, score.m_friend_score);
 			AddScoreSlider("Goals", score.m_goals_score_times, score.m_goals_score);

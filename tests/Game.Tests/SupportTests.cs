@@ -20,10 +20,10 @@ public class SupportTests
 		saved.highScores[0] = new HighScoreModel(saved);
 		saved.highScores[0].EncodeFullScore(9000, 7, BadgeType.ROOKIE, AnimalType.CAT);
 
-		MemoryStream stream = new MemoryStream();
-		new V1Serializer().Serialize(new BinaryWriter(stream), saved);
+		PlayerPrefs.FilePath = Path.GetTempFileName();
+		SavedProgress.Save(saved);
 		Avatar loaded = new Avatar();
-		new V1Serializer().Deserialize(new BinaryReader(new MemoryStream(stream.ToArray())), loaded);
+		SavedProgress.Load(loaded);
 
 		Assert.Equal(7, loaded.level);
 		Assert.Equal(1234, loaded.currentXP);
@@ -34,6 +34,18 @@ public class SupportTests
 		Assert.True(loaded.IsGoalCompleted(GoalID.GETTING_STARTED));
 		Assert.Equal(9000, loaded.highScores[0].m_score);
 		Assert.Equal(saved.goalsCurrent[2].id, loaded.goalsCurrent[2].id);
+	}
+
+	[Fact]
+	public void ACorruptOrUnknownSaveIsRefused()
+	{
+		PlayerPrefs.FilePath = Path.GetTempFileName();
+		PlayerPrefs.SetString(SavedProgress.SAVED_TAG, "not base64!");
+		Assert.Throws<System.FormatException>(() => SavedProgress.Load(new Avatar()));
+		PlayerPrefs.SetString(SavedProgress.SAVED_TAG, System.Convert.ToBase64String(System.BitConverter.GetBytes(3)));
+		Assert.Throws<System.Exception>(() => SavedProgress.Load(new Avatar()));
+		SavedProgress.Delete();
+		Assert.False(SavedProgress.Exists());
 	}
 
 	[Fact]
