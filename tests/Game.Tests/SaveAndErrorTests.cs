@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -31,28 +30,20 @@ public class SaveAndErrorTests
 	[Fact]
 	public void AnExceptionInAFrameBecomesTheErrorState()
 	{
-		PlayerPrefs.FilePath = Path.GetTempFileName();
-		FTSceneController scene = new FTSceneController();
-		Call(scene, "Awake");
-		Call(scene, "Update");
-		GUIWindow window = (GUIWindow)typeof(FTSceneController).GetField("m_window", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scene);
-		window.AddSubview(new Failing());
+		Failing failing = new Failing();
+		InProcessGame.Window.AddSubview(failing);
 		StringWriter log = new StringWriter();
 		TextWriter console = Console.Out;
 		Console.SetOut(log);
 		try {
-			Call(scene, "Update");
-			Call(scene, "Update");
+			InProcessGame.Frames(2);
 		} finally {
 			Console.SetOut(console);
+			failing.RemoveFromSuperview();
 		}
 		Assert.IsType<ErrorState>(GameState.PeekState());
 		Assert.Contains("a failing view\n", log.ToString());
 		Assert.Contains("at SaveAndErrorTests.Failing.Update()", log.ToString());
 	}
 
-	private static void Call(object scene, string method)
-	{
-		scene.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(scene, null);
-	}
 }

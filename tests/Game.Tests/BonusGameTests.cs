@@ -1,0 +1,55 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Goals met in a level, and the three bonus games played to their prize as the goals menu runs them,
+/// in a FillerBonusGame, with the test's own seed of Unity's Random.
+/// </summary>
+public class BonusGameTests
+{
+	// A goal met in the level is recorded, and the next level's goals put the one after it in its place.
+	[Fact]
+	public void AMetGoalIsRecordedAndReplaced()
+	{
+		PlayerRun setup = new PlayerRun("wait 1\n");
+		Avatar player = new Avatar().Init();
+		player.SetGoal(GoalID.BACKYARD_PLAY_3, 2, 1);
+		PlayerPrefs.FilePath = setup.PrefsFile;
+		SavedProgress.Save(player);
+
+		PlayerRun run = new PlayerRun(PlayerRun.LevelScript(), setup.PrefsFile);
+		run.NoError();
+		Avatar saved = run.Saved();
+		Assert.True(saved.IsGoalCompleted(GoalID.BACKYARD_PLAY_3));
+		Assert.Equal(1, saved.totalGoalsCompleted);
+		saved.RefreshGoals();
+		Assert.Equal(GoalID.BACKYARD_FEED_EACH_5, saved.goalsCurrent[2].id);
+	}
+
+	[Theory]
+	[InlineData(0)]
+	[InlineData(1)]
+	[InlineData(2)]
+	public void ABonusGameIsPlayedToItsPrize(int kind)
+	{
+		InProcessGame.Boot();
+		Random.seed = 7;
+		BonusGameViewController game = kind == 0 ? new CardsGameViewController()
+			: kind == 1 ? (BonusGameViewController)new RouletteGameViewController() : new SlotsGameViewController();
+		FillerBonusGame filler = new FillerBonusGame(Vector2.zero, game);
+		int points = -1;
+		filler.m_finish_state = delegate(Filler f, BaseState state, float value) { if (state == BaseState.EXITING) points = (int)value; };
+		InProcessGame.Window.AddSubview(filler);
+		filler.Open();
+		// Taps the game, then where its Start or Continue button shows, until it is over.
+		for (int tap = 0; tap < 40 && points < 0; tap++) {
+			InProcessGame.Frames(60);
+			InProcessGame.Tap(124, 130);
+			InProcessGame.Frames(60);
+			InProcessGame.Tap(124, 241);
+		}
+		InProcessGame.Frames(60);
+		filler.RemoveFromSuperview();
+		Assert.True(points > 0 && points % 1000 == 0, "prize " + points);
+	}
+}

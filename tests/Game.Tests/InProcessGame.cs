@@ -1,0 +1,52 @@
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// The game booted in the test's own process, as the Player boots it: FTSceneController's Awake, then
+/// frames of Update and OnGUI. It is booted once, for the tests that reach inside it.
+/// </summary>
+public static class InProcessGame
+{
+	private static FTSceneController s_scene;
+
+	public static GUIWindow Window
+	{
+		get { return (GUIWindow)typeof(FTSceneController).GetField("m_window", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Boot()); }
+	}
+
+	public static FTSceneController Boot()
+	{
+		if (s_scene == null) {
+			PlayerPrefs.FilePath = Path.GetTempFileName();
+			s_scene = new FTSceneController();
+			Call("Awake");
+			Frames(1);
+		}
+		return s_scene;
+	}
+
+	public static void Frames(int count)
+	{
+		for (; count > 0; count--) {
+			Time.NextFrame();
+			Call("Update");
+			Event.current = new Event { type = EventType.Repaint };
+			Call("OnGUI");
+		}
+	}
+
+	/// <summary>Presses and releases at a point of the window, counted from the top left.</summary>
+	public static void Tap(float x, float y)
+	{
+		Input.SetMouse(true, x, Screen.height - y);
+		Frames(1);
+		Input.SetMouse(false, x, Screen.height - y);
+		Frames(1);
+	}
+
+	private static void Call(string method)
+	{
+		typeof(FTSceneController).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(s_scene, null);
+	}
+}
