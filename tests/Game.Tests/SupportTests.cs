@@ -65,6 +65,7 @@ public class SupportTests
 	public void ATimerFiresOnceItsDelayHasPassed()
 	{
 		FTTime.Init();
+		FTTime.ChangeSpace("TimerTest");
 		TimerManager.Init();
 		s_fired = 0;
 		new Timer(delegate { s_fired++; }, 0.5f).Start();
