@@ -17,3 +17,18 @@ public class StartTests
 		run.NoError();
 	}
 }
+
+public class TitleMusicTests
+{
+	// The title plays its music, and keeps it playing past the track's length.
+	[Fact]
+	public void TheTitlePlaysItsMusic()
+	{
+		InProcessGame.Boot();
+		GameState.TransitionToState(AppContext.TITLE);
+		InProcessGame.Frames(600);
+		Assert.IsType<TitleState>(GameState.PeekState());
+		Assert.Equal("music.title", Audio.musicName);
+		Assert.True(Audio.IsMusicPlaying());
+	}
+}
