@@ -32,7 +32,7 @@ public class BonusGameTests
 	[InlineData(2)]
 	public void ABonusGameIsPlayedToItsPrize(int kind)
 	{
-		InProcessGame.Boot();
+		InProcessGame.AtTitle();
 		Random.seed = 7;
 		BonusGameViewController game = kind == 0 ? new CardsGameViewController()
 			: kind == 1 ? (BonusGameViewController)new RouletteGameViewController() : new SlotsGameViewController();

@@ -26,6 +26,14 @@ public static class InProcessGame
 		return s_scene;
 	}
 
+	/// <summary>Back to the title, idle, where nothing else changes state under a test.</summary>
+	public static void AtTitle()
+	{
+		Boot();
+		GameState.TransitionToState(AppContext.TITLE);
+		Frames(300);
+	}
+
 	public static void Frames(int count)
 	{
 		for (; count > 0; count--) {

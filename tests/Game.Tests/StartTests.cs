@@ -24,9 +24,8 @@ public class TitleMusicTests
 	[Fact]
 	public void TheTitlePlaysItsMusic()
 	{
-		InProcessGame.Boot();
-		GameState.TransitionToState(AppContext.TITLE);
-		InProcessGame.Frames(600);
+		InProcessGame.AtTitle();
+		InProcessGame.Frames(300);
 		Assert.IsType<TitleState>(GameState.PeekState());
 		Assert.Equal("music.title", Audio.musicName);
 		Assert.True(Audio.IsMusicPlaying());
