@@ -1,5 +1,5 @@
 /// <summary>
-/// Badges in BadgeModel's row order; NONE, DEFAULT and DEBUG follow them.
+/// Badges in BadgeModel's row order; NONE and DEBUG follow them.
 /// </summary>
 public enum BadgeType {
 	ROOKIE,
@@ -10,6 +10,5 @@ public enum BadgeType {
 	ALCHEMIST,
 	SHAPER,
 	NONE,
-	DEFAULT,
 	DEBUG
 }
