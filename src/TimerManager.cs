@@ -17,10 +17,14 @@ public static class TimerManager
 	}
 
 	public static void Update() {
-		// A callback may start new timers or clean up; the copy keeps this pass to the timers due now.
+		// A callback may start new timers, which wait for the next frame, or clean up, which ends
+		// this pass.
 		List<Timer> timers = s_timers;
 		foreach (Timer timer in timers.ToArray()) {
-			if (timers == s_timers && timers.Contains(timer) && !timer.Tick(FTTime.deltaTime)) {
+			if (timers != s_timers) {
+				return;
+			}
+			if (!timer.Tick(FTTime.deltaTime)) {
 				timers.Remove(timer);
 			}
 		}
