@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static string Root
 		{
 			get { return s_root ?? (s_root = Find(Directory.GetCurrentDirectory()) ?? Find(AppContext.BaseDirectory)); }
-			set { s_root = value; }
 		}
 
 		private static string Find(string dir)
