@@ -6,8 +6,8 @@ public class ErrorState : GameState
 	
 	public ErrorState( System.Exception error )
 	{
-		// Only logs; the view controller field is never assigned here.
-		Debug.Log( error.Message + "\n" + error.StackTrace );
+		m_view_controller = new ErrorViewController( error.Message + "\n" + error.StackTrace );
+		View.AddSubview( m_view_controller.View );
 	}
 	
 	public override AppContext ContextType

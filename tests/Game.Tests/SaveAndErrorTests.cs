@@ -26,7 +26,7 @@ public class SaveAndErrorTests
 		}
 	}
 
-	// An exception in a frame puts the error state on top, which logs it.
+	// An exception in a frame puts the error state on top, which logs it once and shows it.
 	[Fact]
 	public void AnExceptionInAFrameBecomesTheErrorState()
 	{
@@ -41,9 +41,22 @@ public class SaveAndErrorTests
 			Console.SetOut(console);
 			failing.RemoveFromSuperview();
 		}
-		Assert.IsType<ErrorState>(GameState.PeekState());
-		Assert.Contains("a failing view\n", log.ToString());
+		GameState error = GameState.PeekState();
+		Assert.IsType<ErrorState>(error);
+		Assert.Equal(2, log.ToString().Split("a failing view\n").Length);
 		Assert.Contains("at SaveAndErrorTests.Failing.Update()", log.ToString());
+		Assert.Same(InProcessGame.Window, error.View.Superview);
+		Assert.Contains(Labels(error.View), text => text == "a failing view");
+	}
+
+	private static System.Collections.Generic.IEnumerable<string> Labels(GUIView view)
+	{
+		foreach (GUIView sub in view.Subviews) {
+			if (sub is LabelView label)
+				yield return label.Text;
+			foreach (string text in Labels(sub))
+				yield return text;
+		}
 	}
 
 }
