@@ -21,6 +21,8 @@ public static class Program
 				Screen.height = int.Parse(wh[1]);
 			} else if (args[i] == "--prefs") {
 				PlayerPrefs.FilePath = args[++i];
+			} else if (args[i] == "--seed") {
+				UnityEngine.Random.seed = int.Parse(args[++i]);
 			} else {
 				script = args[i];
 			}

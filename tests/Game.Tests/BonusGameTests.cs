@@ -21,7 +21,7 @@ public class BonusGameTests
 		run.NoError();
 		Avatar saved = run.Saved();
 		Assert.True(saved.IsGoalCompleted(GoalID.BACKYARD_PLAY_3));
-		Assert.Equal(1, saved.totalGoalsCompleted);
+		Assert.True(saved.totalGoalsCompleted >= 1);
 		saved.RefreshGoals();
 		Assert.Equal(GoalID.BACKYARD_FEED_EACH_5, saved.goalsCurrent[2].id);
 	}

@@ -33,6 +33,8 @@ public class PlayerRun
 		}
 		start.ArgumentList.Add("--prefs");
 		start.ArgumentList.Add(PrefsFile);
+		start.ArgumentList.Add("--seed");
+		start.ArgumentList.Add("1");
 		start.WorkingDirectory = Path.GetTempPath();
 		start.RedirectStandardInput = true;
 		start.RedirectStandardOutput = true;

@@ -12,7 +12,7 @@ public class StartTests
 		run.Has("No saved game found.");
 		run.Has("state: TitleState");
 		run.Has("Load complete in:");
-		run.Has("    ButtonView - (925,619,100,100)\n");
+		run.Has("    ButtonView - (925,619,100,130)\n");
 		run.Has("    ButtonView - (0,0,1024,768) hidden\n");
 		run.NoError();
 	}

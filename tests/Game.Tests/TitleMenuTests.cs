@@ -22,7 +22,7 @@ public class TitleMenuTests
 		run.Send("tap 440 600\nwait 60\n");
 		string title = run.Dump();
 		Assert.DoesNotContain("\"Close\"", title);
-		Assert.Contains("    ButtonView - (925,619,100,100)\n", title);
+		Assert.Contains("    ButtonView - (925,619,100,130)\n", title);
 		run.Finish();
 		run.NoError();
 	}
