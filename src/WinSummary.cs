@@ -661,7 +661,11 @@ public class WinSummary : Win, GUIButton.Listener
 			m_xp_level.Text = "Level "+m_display_level;
 		} else {
 			if (FTModel.Player.JustPlayedALevel && !FTModel.Player.IsMaxLevel(FTModel.Player.oldLevel) && FTModel.Player.IsMaxLevel(FTModel.Player.level)) { // just now got max lvl
-
+				if (m_dialogue_maxlevel == null) {
+					m_dialogue_maxlevel = new MaxLevelDialogueViewController();
+					m_parent.AddSubview(m_dialogue_maxlevel.View);
+					m_dialogue_maxlevel.Open();
+				}
 			}
 			
 			m_xp_level.Text = "Max Level!";
