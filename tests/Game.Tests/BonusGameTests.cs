@@ -11,13 +11,10 @@ public class BonusGameTests
 	[Fact]
 	public void AMetGoalIsRecordedAndReplaced()
 	{
-		PlayerRun setup = new PlayerRun("wait 1\n");
 		Avatar player = new Avatar().Init();
 		player.SetGoal(GoalID.BACKYARD_PLAY_3, 2, 1);
-		PlayerPrefs.FilePath = setup.PrefsFile;
-		SavedProgress.Save(player);
 
-		PlayerRun run = new PlayerRun(PlayerRun.LevelScript(), setup.PrefsFile);
+		PlayerRun run = new PlayerRun(PlayerRun.LevelScript(), PlayerRun.Saving(player));
 		run.NoError();
 		Avatar saved = run.Saved();
 		Assert.True(saved.IsGoalCompleted(GoalID.BACKYARD_PLAY_3));

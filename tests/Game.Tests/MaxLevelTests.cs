@@ -1,4 +1,3 @@
-using UnityEngine;
 using Xunit;
 
 public class MaxLevelTests
@@ -10,14 +9,11 @@ public class MaxLevelTests
 	[Fact]
 	public void ReachingTheTopLevelOpensTheDialogueAndOKClosesIt()
 	{
-		PlayerRun setup = new PlayerRun("wait 1\n");
 		Avatar player = new Avatar().Init();
 		player.level = 49;
 		player.currentXP = UnlockModel.GetXPRequiredForLevel(50) - 10;
-		PlayerPrefs.FilePath = setup.PrefsFile;
-		SavedProgress.Save(player);
 
-		PlayerRun run = new PlayerRun(null, setup.PrefsFile);
+		PlayerRun run = new PlayerRun(null, PlayerRun.Saving(player));
 		run.Send(PlayerRun.LevelScript().Replace("wait 600\ntap 512 567", "wait 600\ntap 512 636\nwait 600\ntap 512 567") + "wait 300\n");
 		Assert.Matches(string.Format(DIALOGUE, ""), run.Dump());
 		run.Send("tap 511 482\nwait 120\n");

@@ -108,6 +108,15 @@ public class PlayerRun
 		return sb.Append("wait 6000\ntap 512 567\nwait 300\ntap 512 567\nwait 600\n").ToString();
 	}
 
+	/// <summary>A prefs file of a first run that holds the player's progress, as the game saves it.</summary>
+	public static string Saving(Avatar player)
+	{
+		PlayerRun setup = new PlayerRun("wait 1\n");
+		UnityEngine.PlayerPrefs.FilePath = setup.PrefsFile;
+		SavedProgress.Save(player);
+		return setup.PrefsFile;
+	}
+
 	/// <summary>The progress the run saved, as the game restores it.</summary>
 	public Avatar Saved()
 	{
