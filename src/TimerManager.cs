@@ -9,7 +9,7 @@ public static class TimerManager
 	private static List<Timer> s_timers = new List<Timer>();
 
 	public static void Init() {
-		s_timers = new List<Timer>();
+		Cleanup();
 	}
 
 	public static void Add(Timer timer) {
