@@ -36,19 +36,22 @@ public class Timer
 	}
 
 	/// <summary>
-	/// Advances the timer and fires it when due; returns false once it is finished.
+	/// Advances the timer and fires it when due. One that does not repeat is finished as it fires, even
+	/// if its callback throws.
 	/// </summary>
-	public bool Tick(float delta) {
+	public void Tick(float delta) {
 		m_elapsed += delta;
 		if (m_elapsed < m_delay) {
-			return true;
+			return;
 		}
 		m_elapsed -= m_delay;
+		if (!m_repeat) {
+			TimerManager.Remove(this);
+		}
 		if (m_callback != null) {
 			m_callback();
 		} else {
 			m_data_callback(m_data);
 		}
-		return m_repeat;
 	}
 }

@@ -16,6 +16,10 @@ public static class TimerManager
 		s_timers.Add(timer);
 	}
 
+	public static void Remove(Timer timer) {
+		s_timers.Remove(timer);
+	}
+
 	public static void Update() {
 		// A callback may start new timers, which wait for the next frame, or clean up, which ends
 		// this pass.
@@ -24,9 +28,7 @@ public static class TimerManager
 			if (timers != s_timers) {
 				return;
 			}
-			if (!timer.Tick(FTTime.deltaTime)) {
-				timers.Remove(timer);
-			}
+			timer.Tick(FTTime.deltaTime);
 		}
 	}
 

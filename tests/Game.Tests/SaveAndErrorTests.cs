@@ -1,10 +1,20 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class SaveAndErrorTests
+public class SaveAndErrorTests : IDisposable
 {
+	// The error screen has no way out, so each test leaves the in-process game as it found it.
+	public void Dispose()
+	{
+		while (GameState.PeekState() is ErrorState) {
+			GameState.PopState();
+			InProcessGame.Frames(1);
+		}
+	}
+
 	// The second run restores the level the first one played: its profile shows it.
 	[Fact]
 	public void ALevelFinishedInOneRunIsRestoredInTheNext()
@@ -47,6 +57,22 @@ public class SaveAndErrorTests
 		Assert.Contains("at SaveAndErrorTests.Failing.Update()", log.ToString());
 		Assert.Same(InProcessGame.Window, error.View.Superview);
 		Assert.Contains(Labels(error.View), text => text == "a failing view");
+	}
+
+	// A one-shot timer whose callback throws is finished all the same: it fires once and one error shows.
+	[Fact]
+	public void AOneShotTimerThatThrowsFiresOnceAndGivesOneErrorState()
+	{
+		InProcessGame.Boot();
+		FieldInfo depth = typeof(GameState).GetField("s_stack_idx", BindingFlags.NonPublic | BindingFlags.Static);
+		int before = (int)depth.GetValue(null);
+		int calls = 0;
+		new Timer(() => { calls++; throw new InvalidOperationException("a failing timer"); }, 0f).Start();
+		InProcessGame.Frames(5);
+		Assert.Equal(1, calls);
+		Assert.Equal(before + 1, (int)depth.GetValue(null));
+		Assert.IsType<ErrorState>(GameState.PeekState());
+		Assert.Contains(Labels(GameState.PeekState().View), text => text == "a failing timer");
 	}
 
 	private static System.Collections.Generic.IEnumerable<string> Labels(GUIView view)
