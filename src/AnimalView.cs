@@ -203,7 +203,7 @@ public class AnimalView : GUIView {
         new float[][] {
             new float[] {1f},
             new float[] {2f, 0.1f, 0.1f, 0.1f, 2f, 0.1f, 0.1f, 0.1f, 2f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f},
-            new float[] {0.1f, 0.1f, 0.1f, 0.1f, 0.1f},
+            new float[] {0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f},
             new float[] {0.1f, 0.1f, 0.1f, 0.1f},
             new float[] {0.1f, 0.1f, 0.1f, 1f},
         },
