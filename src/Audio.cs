@@ -417,7 +417,7 @@ public static class Audio
     public static string ToString()
     {
         StringBuilder builder = new StringBuilder();
-        builder.Append(ToString());
+        builder.Append(typeof(Audio).Name);
         builder.Append(", ");
         return builder.ToString();
     }
