@@ -49,6 +49,7 @@ public class IGAudioChannel : IGAudioNode
     public static void Free(IGAudioChannel channel) {
         // put back on free list
         channel.m_next = s_freelist;
+        channel.m_generation++;
         channel.m_sound = null;
         channel.m_audiosource.clip = null;
         s_freelist = channel;
@@ -100,6 +101,10 @@ public class IGAudioChannel : IGAudioNode
         get { return m_audiosource.isPlaying; }
     }
 
+    public int Generation {
+        get { return m_generation; }
+    }
+
     protected override void Update(float delta_time) {
     }
 
@@ -123,6 +128,7 @@ public class IGAudioChannel : IGAudioNode
     private Sound m_sound;
     private IGAudioChannel m_next;
     private bool m_permanent;
+    private int m_generation;
 }
 
 //Object to mix sounds at runtime. Mixers and channels are the leafs of a tree structure that contains
@@ -143,6 +149,16 @@ public class IGAudioMixer : IGAudioNode
     public void RemoveSubmixer(IGAudioMixer mixer)
     {
         RemoveChild(mixer);
+    }
+
+    public void ReleaseChannel(IGAudioChannel channel) {
+        bool created = m_channel_create_list.Remove(channel);
+        bool active = m_channel_active_list.Remove(channel);
+        if (created || active) {
+            channel.Pause();
+            IGAudioChannel.Free(channel);
+            RemoveChild(channel);
+        }
     }
 
     public IGAudioChannel Play(Sound sound) {
@@ -205,7 +221,7 @@ public class IGAudioMixer : IGAudioNode
 
 //Manages changes to transform, propagation of transform to chidren and updates
 //the sync state.
-//Transforms are multiplied together at runtime. This object also provies mute
+//Transforms are combined at runtime. This object also provies mute
 //control, with its result also multiplied by the transform state.
 public abstract class IGAudioNode
 {
@@ -378,6 +394,7 @@ public class IGAudioStream : Tweenable
     }
     public bool IsPlaying {
         get {
+            DropStaleChannel();
             if (m_channel == null)
                 return false;
             return m_channel.IsPlaying;
@@ -386,9 +403,12 @@ public class IGAudioStream : Tweenable
 
     // Control
     public void Play() {
+        DropStaleChannel();
         if (m_channel == null) {
             // Does nothing while a channel is already attached.
             m_channel = m_mixer.Play(m_sound, m_transform);
+            m_channel_generation = m_channel.Generation;
+            m_channel.Time = m_time;
             SyncChannel();
         }
     }
@@ -398,6 +418,7 @@ public class IGAudioStream : Tweenable
     /// the mixer frees it on its next update.
     /// </summary>
     public void Pause() {
+        DropStaleChannel();
         if (m_channel != null) {
             m_time = m_channel.Time;
             m_channel.Pause();
@@ -406,8 +427,9 @@ public class IGAudioStream : Tweenable
     }
 
     public void FreeChannel() {
+        DropStaleChannel();
         if (m_channel != null) {
-            IGAudioChannel.Free(m_channel);
+            m_mixer.ReleaseChannel(m_channel);
             m_channel = null;
         }
     }
@@ -424,6 +446,7 @@ public class IGAudioStream : Tweenable
     public void Seek(float seconds) {
         // Clamped to the clip length, for example 12 on an 8-second clip becomes 8.
         m_time = Mathf.Clamp(seconds, 0f, m_sound.Length);
+        DropStaleChannel();
         if (m_channel != null) {
             m_channel.Time = m_time;
         }
@@ -451,7 +474,13 @@ public class IGAudioStream : Tweenable
         return ret;
     }
 
+    private void DropStaleChannel() {
+        if (m_channel != null && m_channel.Generation != m_channel_generation)
+            m_channel = null;
+    }
+
     private void SyncChannel() {
+        DropStaleChannel();
         if (m_channel != null) {
             m_channel.Volume = m_transform.Volume;
             m_channel.Pitch = m_transform.Pitch;
@@ -467,6 +496,7 @@ public class IGAudioStream : Tweenable
     private bool m_loop;
     private float m_time;
     private IGTweener m_tweener;
+    private int m_channel_generation;
 }
 
 
@@ -509,12 +539,12 @@ public struct IGAudioTransform
         set { m_pitch = value; }
     }
     /// <summary>
-    /// Component-wise product with clamping. For example, volume 0.5 under a parent at 0.8 becomes
-    /// 0.4.
+    /// Volume and pitch are multiplied and panning is added, with clamping. For example, volume 0.5
+    /// under a parent at 0.8 becomes 0.4.
     /// </summary>
     public void MultByTransform(ref IGAudioTransform rh) {
         Volume = m_volume * rh.m_volume;
-        Panning = m_panning * rh.m_panning;
+        Panning = m_panning + rh.m_panning;
         Pitch = m_pitch * rh.m_pitch;
     }
 
