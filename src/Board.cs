@@ -120,9 +120,9 @@ public class Board:GUIView
 			}
 		}
 		for(int i=0;i<4;i++){
-			// Mask arrays are rebuilt fresh here, so the null check below never finds an old mask;
-			// masks from an earlier setup are not removed by it.
-			masks[i] = new ImageView[ i%2 != 0 ? 8 : 8];
+			// Mask arrays are kept across setups, so the null check below finds and removes masks
+			// from an earlier setup.
+			if(masks[i] == null) masks[i] = new ImageView[ i%2 != 0 ? 8 : 8];
 				
 			for(int j=0;j<posts[i].Length;j++){
 				if(masks[i][j]!=null){
@@ -188,7 +188,7 @@ public class Board:GUIView
 					grid.underlays[a.row,a.column].Stop();
 				}
 				waves.Remove(currentWave);
-				RemoveSubview(currentWave);
+				wavesHolder.RemoveSubview(currentWave);
 			}
 		}
 	}
