@@ -17,8 +17,8 @@ public class BouncerView : LabelView {
         LineBreakMode = GUILineBreakMode.WordWrap;
         TextAnchor = GUIAnchor.Middle;
         // A parent priority of exactly 100000 draws the caption in amber; any other priority uses
-        // the comment colour. parent is read here, so it must be set.
-        if (parent.priority == 100000) {
+        // the comment colour. Without a parent the comment colour is used.
+        if (parent != null && parent.priority == 100000) {
             TextColor = Colours.AMBER;
         } else {
             TextColor = Colours.COMMENT;
@@ -61,7 +61,7 @@ public class BouncerView : LabelView {
             
             g.Push();
             g.Translate(left, top);
-            if (parent.tsm.State == BaseState.IDLE) {
+            if (parent != null && parent.tsm.State == BaseState.IDLE) {
                 // The scale is the ratio of parent.tsm.Timer to parent.timer, times 8. A ratio of
                 // 0.5 gives 4.
                 float scale = ((parent.tsm.Timer) / parent.timer) * 8f;
