@@ -586,6 +586,7 @@ public class TutorialCellView : GUIView
 		m_image_cell 		= new ImageView();
 		m_image_cell.Image 	= GUIImage.Load("combo255");
 		AddSubview(m_image_cell);
+		m_view_root 		= this;
 		
 		m_fsm = new FSM();
 		m_fsm.EnterStateDelegate = FSM_Enter;
