@@ -423,8 +423,8 @@ public partial class FillerGoals : Filler, GUIButton.Listener
 			next.n1.x = next.x;
 			next.n1.y = next.y;
 			next.index -= BONUS_STARS_MAX;
-			// STAR_STAGES[1] is a fraction, but it is assigned here as a time in seconds.
-			next.time = STAR_STAGES[1];
+			// STAR_STAGES[1] is a fraction, so it is scaled by the duration to give a time in seconds.
+			next.time = next.duration * STAR_STAGES[1];
 			// don't delay actual swoosh animation, vs dropping down onto GoalPanel which has delay
 			Tweener.ForDuration(BONUS_DOT_DELAY * 2).Tween(new IGTweener.CallbackDelegate(AnimateNextStar));
 			return;
