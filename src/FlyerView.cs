@@ -49,6 +49,7 @@ public abstract partial class FlyerView : GUIView {
 				// Once a flyer has reached IDLE, later entries skip the slide and go straight to
 				// IDLE.
 				if(m_animated) {
+					Origin = m_end;
 					m_tsm.State = BaseState.IDLE;
 				} else {
 					if (!m_skipping) {
