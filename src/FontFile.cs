@@ -23,7 +23,7 @@ public class FontFile : Resource
 	public FontFile(string name)
 	{
 		this.m_name = name;
-		m_glyph_list = new Glyph[255];
+		m_glyph_list = new Glyph[256];
 		// The asset text is base64 of a little-endian binary block: five header ints, a glyph
 		// count, then per glyph an int id, four float texcoords and five ints.
 		TextAsset ta = ResourceManager.GetAsset(m_name) as TextAsset;
@@ -50,7 +50,7 @@ public class FontFile : Resource
 					g.advance    = reader.ReadInt32() / FTRuntime.SCALE;
 					g.offset_x   = reader.ReadInt32() / FTRuntime.SCALE;
 					g.offset_y   = reader.ReadInt32() / FTRuntime.SCALE;
-					// Glyphs are indexed by code; an id of 255 or more, or below zero, throws
+					// Glyphs are indexed by code; an id of 256 or more, or below zero, throws
 					// here. A repeated id replaces the earlier glyph.
 					m_glyph_list[g.unicode_id] = g;
 				}
