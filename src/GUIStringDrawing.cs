@@ -70,7 +70,7 @@ public static class GUIStringDrawing
 			// the second, so both sides shrink evenly; "abcdef" loses 'c', then 'd', then 'b'.
 			while(font.GetStringWidth(src_half_1 + "..."+ src_half_2) > width && (src_half_1.Length > 0 || src_half_2.Length > 0))
 			{
-				if (i % 2 == 0)
+				if ((i % 2 == 0 && src_half_1.Length > 0) || src_half_2.Length == 0)
 				{
 					src_half_1 = src_half_1.Substring(0, src_half_1.Length - 1);
 				}
@@ -253,13 +253,13 @@ public static class GUIStringDrawing
 			if (c == '\r') { continue; }
 
 			// inline truncation
-			if (length + width >= max_width)
+			if (length + width >= max_width && current_line != string.Empty)
 			{
 				lines.Add(current_line);
 				current_line = string.Empty;
 				length = 0.0f;
-				// If one glyph alone is at least max_width this retries forever, since the empty
-				// line never gains room.
+				// Steps back so the glyph is retried on the new empty line; one glyph alone at
+				// least max_width wide is then kept on that line by itself.
 				i--;
 			}
 			else
