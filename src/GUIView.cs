@@ -299,29 +299,27 @@ public partial class GUIView : Tweenable {
 	}
 
 	/// <summary>
-	/// Index is found before AddSubview; if view is already a child placed before subview, removing
-	/// it shifts subview down one, so the insert position moves by one.
+	/// The index of subview is found after AddSubview: if view is already a child placed before
+	/// subview, moving it shifts subview down one.
 	/// </summary>
 	public void AddSubviewAboveSubview(GUIView view, GUIView subview) {
-		int index = 0;
-		if ((index = FindChildIndex(subview)) < 0) {
+		if (FindChildIndex(subview) < 0) {
 			throw new Exception("Given subview is not a child of this GUIView.");
 		}
 
 		AddSubview(view);
 		m_children.Remove(view);
-		m_children.Insert(index + 1, view);
+		m_children.Insert(FindChildIndex(subview) + 1, view);
 	}
 
 	public void AddSubviewBelowSubview(GUIView view, GUIView subview) {
-		int index = 0;
-		if ((index = FindChildIndex(subview)) < 0) {
+		if (FindChildIndex(subview) < 0) {
 			throw new Exception("Given subview is not a child of this GUIView.");
 		}
 
 		AddSubview(view);
 		m_children.Remove(view);
-		m_children.Insert(index, view);
+		m_children.Insert(FindChildIndex(subview), view);
 	}
 
 	public GUIView ReplaceSubviewWithSubview(GUIView subview, GUIView new_view) {
@@ -338,13 +336,13 @@ public partial class GUIView : Tweenable {
 	}
 
 	public Vector2 ConvertPointFromView(Vector2 pnt, GUIView view) {
-		if (view == null) { return pnt; }
-		return view.GetScreenPosition() - (GetScreenPosition() + pnt);
+		if (view == null) { return pnt - GetScreenPosition(); }
+		return view.GetScreenPosition() + pnt - GetScreenPosition();
 	}
 
 	public Rect ConvertRectToGUIView(Rect rect, GUIView view) {
 		if (view == null) {
-			Vector2 pt = GetScreenPosition();
+			Vector2 pt = GetScreenPosition() + new Vector2(rect.x, rect.y);
 			Rect r = new Rect(pt.x, pt.y, rect.width, rect.height);
 			return r;
 		}
@@ -355,9 +353,9 @@ public partial class GUIView : Tweenable {
 	}
 
 	public Rect ConvertRectFromGUIView(Rect rect, GUIView view) {
-		if (view == null) { return rect; }
+		if (view == null) { return new Rect(rect.x - GetScreenPosition().x, rect.y - GetScreenPosition().y, rect.width, rect.height); }
 		Vector2 pnt = new Vector2(rect.x, rect.y);
-		pnt = view.GetScreenPosition() - (GetScreenPosition() + pnt);
+		pnt = view.GetScreenPosition() + pnt - GetScreenPosition();
 		Rect rr = new Rect(pnt.x, pnt.y, rect.width, rect.height);
 		return rr;
 	}

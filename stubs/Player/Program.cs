@@ -126,7 +126,7 @@ public static class Program
 	private static void Dump(GUIView view, int depth)
 	{
 		float scale = Screen.width / (float)FTRuntime.WIDTH;
-		Rect r = view.ConvertRectToGUIView(view.Frame, null);
+		Rect r = view.ConvertRectToGUIView(new Rect(0, 0, view.Frame.width, view.Frame.height), null);
 		string text = view is LabelView ? " \"" + ((LabelView)view).Text + "\"" : "";
 		Console.WriteLine(new string(' ', depth * 2) + view.GetType().Name + " " + (view.Name ?? "-") +
 			string.Format(" ({0},{1},{2},{3})", r.x * scale, r.y * scale, r.width * scale, r.height * scale) +
