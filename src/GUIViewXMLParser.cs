@@ -203,7 +203,7 @@ public class GUIViewXMLParser
 			GUIAnchor[] vals = Enum.GetValues(typeof(GUIAnchor)) as GUIAnchor[];
 			for (int i = 0; i < names.Length; ++i)
 			{
-				if (value == names[i])
+				if (value.Trim() == names[i])
 				{
 					anchor |= vals[i];
 					break;
