@@ -145,6 +145,8 @@ public abstract class GameState
 	private static void DumpQueue()
 	{
 		s_queue_sz = 0;
+		s_queue_sidx = 0;
+		s_queue_eidx = 0;
 		Enqueue(OP_POP_ALL);
 	}
 	
