@@ -104,6 +104,8 @@ public class GoalIconView : GUIView
 		
 		iconBGCompleted.Slam = (_progressive == true) ? bgMultiDone : bgSingleDone;
 		iconBGCompleted.Runtime.Loop = false;
+		iconBGCompleted.Hidden = true;
+		iconBGCompleted.Alpha = 0.0f;
 		
 		goal_completed = _completed;
 		
