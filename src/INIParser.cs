@@ -106,8 +106,7 @@ public static class INIParser
 					buff.Append((char)next);
 				}
 			} else if( state == 3 ) {
-				// A value ends at a newline. If the stream ends first, the final value is never
-				// reported, so a trailing newline is required.
+				// A value ends at a newline or at the end of the stream.
 				if( next == '\n' || next == '\r' ) {
 					listener(ParseEvent.VALUE, buff.ToString().Trim());
 					state = 0;
@@ -121,6 +120,10 @@ public static class INIParser
        				state = 0;
        			}
        		}
+		}
+		
+		if( state == 3 ) {
+			listener(ParseEvent.VALUE, buff.ToString().Trim());
 		}
 		
 		listener(ParseEvent.END, null);
