@@ -141,6 +141,7 @@ public class LabelView : GUIView
         }
         set
         {
+            m_text_anchor &= ~(GUIAnchor.Left | GUIAnchor.HCenter | GUIAnchor.Right);
             if(value == TextAlignment.Left)
             {
                 m_text_anchor |= GUIAnchor.Left;
@@ -177,7 +178,14 @@ public class LabelView : GUIView
         }
         set
         {
-            m_mode_linebreak = GUILineBreakMode.WordWrap;
+            if(value)
+            {
+                m_mode_linebreak = GUILineBreakMode.WordWrap;
+            }
+            else if(m_mode_linebreak == GUILineBreakMode.WordWrap)
+            {
+                m_mode_linebreak = GUILineBreakMode.MiddleTruncation;
+            }
             m_dirty = true;
         }
     }
