@@ -100,8 +100,8 @@ public class LineSeg {
 	    // n), so this sI measures back from b. That is why the result is 1 - sI.
 	    float sI =  plane.DistanceToPlane(b) / Vector2.Dot( dir, plane.normal );
 		
-	    pI.x = a.x + (sI * dir.x);
-	    pI.y = a.y + (sI * dir.y);
+	    pI.x = a.x + ((1 - sI) * dir.x);
+	    pI.y = a.y + ((1 - sI) * dir.y);
 		
 	    // Weather the intersection is true for the correct axis
 	    
