@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Diagnostics;
-using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Loading screen that fills a bar as the bundles load, then calls the completion delegate once.
@@ -100,7 +99,7 @@ public class LoadView : GUIView
 			t.Start();
 
 			m_watch.Stop();
-            Debug.Log("Load complete in: " + m_watch.ElapsedMilliseconds + " milliseconds");
+            UnityEngine.Debug.Log("Load complete in: " + m_watch.ElapsedMilliseconds + " milliseconds");
 		}
 	}
 	
