@@ -165,6 +165,7 @@ public class MaxLevelDialogueViewController {
 			// OPEN!
 			case STATE_OPEN:
 				m_button_continue.Hidden = false;
+				m_button_continue.Disabled = false;
 				
 				m_button_continue.Alpha = 0;
 				m_button_continue.Tweener.Using(Interpolation.smoothStep).ForDuration(0.5f).FadeTo(1).Tween();
