@@ -53,6 +53,7 @@ public class ParentalGateView : GUIView, GUIButton.Listener
     /// </summary>
     private List<ImageView> m_overlays = new List<ImageView>();
     private bool m_should_tween;
+    private bool m_closing;
 
     public ParentalGateView(DelegateParentalGateUnlocked locked_function)
         : base()
@@ -261,6 +262,7 @@ public class ParentalGateView : GUIView, GUIButton.Listener
     /// </summary>
     private void CloseWindow()
     {
+        m_closing = true;
         if (m_should_tween)
         {
             // tween bg window out
@@ -278,6 +280,10 @@ public class ParentalGateView : GUIView, GUIButton.Listener
 
     public void GUIButtonPressed(GUIButton button, GUIEvent evt)
     {
+        if (m_closing)
+        {
+            return;
+        }
         if (button == m_close_button || button == m_outside_button)
         {
             CloseWindow();

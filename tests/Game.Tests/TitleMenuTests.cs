@@ -51,7 +51,7 @@ public class TitleMenuTests
 	}
 
 	[Fact]
-	public void TheGateRefusesAWrongPictureThenOpensTheLinkInOrder()
+	public void TheGateRefusesAWrongPictureThenOpensTheLinkInOrderAndIgnoresTapsAsItCloses()
 	{
 		PlayerRun run = new PlayerRun(null);
 		run.Send(TITLE_IDLE + OPTIONS + "tap 530 255\nwait 60\ntap 420 370\nwait 60\n");
@@ -67,7 +67,7 @@ public class TitleMenuTests
 		foreach (string name in order) {
 			run.Send("tap " + PlayerRun.Centre(gate, name) + "\nwait 10\n");
 		}
-		run.Send("wait 60\n");
+		run.Send("tap " + PlayerRun.Centre(gate, order[0]) + "\nwait 60\n");
 		run.Finish();
 		run.Has("ParentalGate failed");
 		run.Has("ParentalGate successful");
