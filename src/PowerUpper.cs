@@ -136,6 +136,10 @@ public static class PowerUpper {
 		PowerupType powerup = PowerupType.DEBUG;
 		PowerupType newType = powerup;
 
+		if(availablePowerups.Count == 0) {
+			return powerup;
+		}
+
 		int firstIndex = availableIndex;
 
 		// Moves round the list one step at a time and takes the first powerup that isn't already
