@@ -246,6 +246,8 @@ public	class SkyView
 				{
 					tsm.State = BaseState.IDLE;
 				}
+				
+				ScrollClouds();
 				break;
 			
 			case BaseState.IDLE:
@@ -298,6 +300,8 @@ public	class SkyView
 					
 					is_social_button_showing = false;
 				}
+				
+				ScrollClouds();
 				break;
 
 			case BaseState.EXITING:
