@@ -60,6 +60,7 @@ public class IGSlamRuntime
         set { m_loop = value; }
     }
     public IGAudioMixer Mixer {
+        get { return m_mixer; }
         set { m_mixer = value; }
     }
     public void Update(float delta_time)
@@ -230,6 +231,7 @@ public class SlamView : GUIView
     /// </summary>
     public void CallbackNextSlam(IGSlamRuntime rt) {
         m_runtime = new IGSlamRuntime(m_slam_next);
+        m_runtime.Mixer = rt.Mixer;
         m_slam = m_slam_next;
         m_slam_next = null;
     }
