@@ -17,6 +17,7 @@ internal class IGTweenOp
     /// </summary>
     public static IGTweenOp Alloc()
     {
+        lock (s_lock) {
         if (s_freelist == null) {
             s_freelist = new IGTweenOp();
         }
@@ -29,6 +30,7 @@ internal class IGTweenOp
         ret.next = null;
         alloc_sz++;
         return ret;
+        }
     }
     /// <summary>
     /// Clearing func drops the delegate reference while the node sits in the pool. The caller must
@@ -36,15 +38,18 @@ internal class IGTweenOp
     /// </summary>
     public static void Free(IGTweenOp obj)
     {
+        lock (s_lock) {
         obj.next = s_freelist;
         obj.func = null;
         s_freelist = obj;
         alloc_sz--;
+        }
     }
     public IGTweenOp()
     {
     }
     private static IGTweenOp s_freelist = null;
+    private static readonly object s_lock = new object();
 }
 
 internal class IGTween
@@ -61,6 +66,7 @@ internal class IGTween
     /// </summary>
     public static IGTween Alloc()
     {
+        lock (s_lock) {
         if (s_freelist == null) {
             s_freelist = new IGTween();
         }
@@ -75,12 +81,14 @@ internal class IGTween
         ret.next = null;
         alloc_sz++;
         return ret;
+        }
     }
     /// <summary>
     /// The tween owns its op list, and freeing it returns every op to the op pool.
     /// </summary>
     public static void Free(IGTween obj)
     {
+        lock (s_lock) {
         while (obj.op_list != null)
         {
             IGTweenOp op = obj.op_list;
@@ -91,11 +99,13 @@ internal class IGTween
         obj.next = s_freelist;
         s_freelist = obj;
         alloc_sz--;
+        }
     }
     public IGTween()
     {
     }
     private static IGTween s_freelist = null;
+    private static readonly object s_lock = new object();
 }
 
 /// <summary>
