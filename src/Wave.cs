@@ -53,8 +53,8 @@ public class Wave : GUIView {
 		column = _column;
 		targets = _targets;
 		
-		// targets must hold at least one point, or this and the lastAnimal marking below fail.
-		startPoint = targets[0];
+		// An empty targets list leaves startPoint at NEGATIVE_VECTOR and no animal marked as last.
+		startPoint = targets.Count > 0 ? targets[0] : Util.NEGATIVE_VECTOR;
 		animals = new List<Animal>();
 		
 		pointsCounter = 20;
@@ -70,7 +70,9 @@ public class Wave : GUIView {
 		}
 		
 		// Marks the animal built last so the end of the wave can be found from it.
-		animals[animals.Count - 1].lastAnimal = true;
+		if (animals.Count > 0) {
+			animals[animals.Count - 1].lastAnimal = true;
+		}
 	}
 	
 	protected override void Update () {
