@@ -72,7 +72,6 @@ public class WidgetFader : GUIView {
         Tweener.CancelTweens();
         
         Tweener.Wait(delay);
-        Tweener.CancelTweens();
 
         Tweener.ForDuration(TRANSITION_DURATION)
             .Using(Interpolation.smoothStep)
