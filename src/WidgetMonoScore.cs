@@ -69,7 +69,7 @@ public class WidgetMonoScore : GUIView {
 	public void UpdateScore(int score) {
 		// The commad score is trimmed and then padded to exactly maxChars characters, so each
 		// character maps to one label.
-		string scoreString = Util.PadString(Util.TrimString(Util.GetCommadScore(score), maxChars, Align.CENTER), "0", maxChars, Align.CENTER);
+		string scoreString = Util.PadString(Util.TrimString(Util.GetCommadScore(score), maxChars, Align.CENTER), "0", maxChars, Align.RIGHT);
 		
 		bool beenSeen = false;
 		string prevString = "";
