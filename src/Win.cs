@@ -178,7 +178,8 @@ public abstract class Win : GUIView, ButtonListener, GUIButton.Listener
                 switch(m_anim)
                 {
                     case WinAnim.INSTANT:
-                        //nothing to do...
+                        //nothing to animate, go straight to idle
+                        m_tsm.State = BaseState.IDLE;
                         break;
 
                     case WinAnim.POPIN:
@@ -293,7 +294,7 @@ public abstract class Win : GUIView, ButtonListener, GUIButton.Listener
                 }
                 break;
         }
-        // Runs after the state switch, so subclasses see the new state. With INSTANT exit or GONE,
+        // Runs after the state switch, so subclasses see the new state. With INSTANT or GONE,
         // the nested state changes fire first.
         StateChanged(state);
     }
