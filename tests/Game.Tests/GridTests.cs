@@ -2,7 +2,7 @@ using System.Reflection;
 using Xunit;
 
 /// <summary>
-/// The board's rules in a level of the in-process game: a post fed from its row, and a bomb's blast.
+/// The board's rules in a level of the in-process game: a post fed from its row, its wave and score, and a bomb's blast.
 /// </summary>
 public class GridTests
 {
@@ -21,7 +21,7 @@ public class GridTests
 	}
 
 	[Fact]
-	public void APostEatsTheMatchingFoodsOfItsRowAndScores()
+	public void APostEatsTheMatchingFoodsOfItsRowScoresShowsTheScoreAndClearsTheWave()
 	{
 		SnackAttack level = PlayingLevel();
 		Board board = level.board;
@@ -40,6 +40,16 @@ public class GridTests
 		Assert.True(board.waves[waves].animals.Count >= 2);
 		InProcessGame.Frames(120);
 		Assert.True(level.score > score);
+		for (int frames = 0; frames < 1200 && (board.waves.Count > waves || !level.scoreView.Finished()); frames += 30) {
+			InProcessGame.Frames(30);
+		}
+		Assert.Equal(waves, board.waves.Count);
+		Assert.Equal(waves, board.wavesHolder.Subviews.Count);
+		string shown = "";
+		foreach (LabelView digit in level.scoreView.scoreView.scoreViews) {
+			shown += digit.Hidden ? "" : digit.Text;
+		}
+		Assert.Equal(Util.GetCommadScore(level.score), shown);
 	}
 
 	[Fact]
