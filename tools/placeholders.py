@@ -2,7 +2,7 @@
 """Writes the game's placeholder assets into Resources/ from Resources/placeholders.txt.
 
 Each line of the list is: BUNDLE KIND NAME [ARGS], where NAME may hold {a,b} and {0..9} ranges. The art is blank and the sounds are silent; each
-asset only has the form and size the game reads (shared/GAPS.md section 7):
+asset only has the form and size the game reads:
   texture NAME WxH              a blank PNG
   image   NAME WxH              an image record over the blank texture "texture.blank" (Common)
   font    NAME POINTS           a font of the printable ASCII glyphs, its sheet "texture.<suffix>"
