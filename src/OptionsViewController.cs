@@ -878,10 +878,9 @@ public class OptionsViewController{
 	
 	// Set display state
 	private void DisplayPage(int page_id){
-		// The loop bound matches NUM_PAGES. m_page_list and m_image_tab_list are both sized by
-		// NUM_PAGES, and every index from 0 to 2 is filled in the constructor, so page_id must lie
-		// in 0..2 for a page to show.
-		for(int i = 0; i < 3; ++i){
+		// m_page_list and m_image_tab_list are both sized by NUM_PAGES, and every index from 0 to 2
+		// is filled in the constructor, so page_id must lie in 0..2 for a page to show.
+		for(int i = 0; i < NUM_PAGES; ++i){
 			if(page_id == i){
 				m_page_list[i].Hidden = false;
 				m_image_tab_list[i].Hidden = false;

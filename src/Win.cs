@@ -197,8 +197,8 @@ public abstract class Win : GUIView, ButtonListener, GUIButton.Listener
 
                     case WinAnim.SLIDE_RIGHT:
                         m_base.X = -m_base.Width * 2f;
-                        // Mirror of SLIDE_LEFT, using the literal value of ROTATE_OFFSET negated.
-                        m_base.Angle = -0.7f;
+                        // Mirror of SLIDE_LEFT, with ROTATE_OFFSET negated.
+                        m_base.Angle = -ROTATE_OFFSET;
                         m_base.Tweener.Using(Interpolation.linear).ForDuration(m_entry_timer).MoveTo(pos).RotateTo(0).Tween(TweenCallback_EnterFinished);
                         break;
 
@@ -251,7 +251,7 @@ public abstract class Win : GUIView, ButtonListener, GUIButton.Listener
                         break;
 
                     case WinAnim.SLIDE_LEFT:
-                        m_base.Tweener.Using(Interpolation.linear).ForDuration(m_exit_timer).MoveX(-m_base.Width * 2f).RotateTo(-0.7f).Tween(TweenCallback_ExitFinished);
+                        m_base.Tweener.Using(Interpolation.linear).ForDuration(m_exit_timer).MoveX(-m_base.Width * 2f).RotateTo(-ROTATE_OFFSET).Tween(TweenCallback_ExitFinished);
                         break;
 
                     case WinAnim.SLIDE_RIGHT:
