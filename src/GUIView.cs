@@ -353,9 +353,8 @@ public partial class GUIView : Tweenable {
 	}
 
 	public Rect ConvertRectFromGUIView(Rect rect, GUIView view) {
-		if (view == null) { return new Rect(rect.x - GetScreenPosition().x, rect.y - GetScreenPosition().y, rect.width, rect.height); }
 		Vector2 pnt = new Vector2(rect.x, rect.y);
-		pnt = view.GetScreenPosition() + pnt - GetScreenPosition();
+		pnt = ConvertPointFromView(pnt, view);
 		Rect rr = new Rect(pnt.x, pnt.y, rect.width, rect.height);
 		return rr;
 	}
