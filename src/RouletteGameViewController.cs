@@ -58,15 +58,15 @@ public class RouletteGameViewController : BonusGameViewController {
   /// by octant 0..7; the ninth row is never reached because the index is masked to 0..7.
   /// </summary>
   static object[,] OCTANT_DEF = {
-    { 12500, SFX.MAN_PROUD,   SFX.POINTS_LARGE },
+    {  5000, SFX.MAN_PROUD,   SFX.POINTS_LARGE },
     {  1000, SFX.MAN_SHRUG,   SFX.POINTS_SMALL },
-    { 25000, SFX.MAN_EXTATIC, SFX.POINTS_HUGE },
+    { 10000, SFX.MAN_EXTATIC, SFX.POINTS_HUGE },
     {  3000, SFX.MAN_SHRUG,   SFX.POINTS_MEDIUM },
-    { 12500, SFX.MAN_PROUD,   SFX.POINTS_LARGE },
+    {  5000, SFX.MAN_PROUD,   SFX.POINTS_LARGE },
     {  1000, SFX.MAN_SHRUG,   SFX.POINTS_SMALL },
-    { 25000, SFX.MAN_EXTATIC, SFX.POINTS_HUGE },
+    { 10000, SFX.MAN_EXTATIC, SFX.POINTS_HUGE },
     {  3000, SFX.MAN_SHRUG,   SFX.POINTS_MEDIUM },
-    { 12500, SFX.MAN_PROUD,   SFX.POINTS_LARGE }
+    {  5000, SFX.MAN_PROUD,   SFX.POINTS_LARGE }
   };
 
   #endregion
@@ -379,11 +379,11 @@ public class RouletteGameViewController : BonusGameViewController {
         Audio.PlaySound( SFX.LEVEL_COMPLETE );
         Audio.StopMusic();
         EnableButton( "Continue" );
-        // Messages assume one turn: a single octant value gives 1000, 3000, 12500 or 25000; 15000
+        // Messages assume one turn: a single octant value gives 1000, 3000, 5000 or 10000; 15000
         // is only reachable with more turns.
         if( m_points == 1000 || m_points == 3000 )
           DisplayLabelText( "Cool. You earned " + Util.GetCommadScore( m_points ) + "XP!" );
-        else if( m_points == 12500 || m_points == 15000 )
+        else if( m_points == 5000 || m_points == 15000 )
           DisplayLabelText( "Nice! You earned " + Util.GetCommadScore( m_points ) + "XP!" );
         else
           DisplayLabelText( "Awesome! You earned " + Util.GetCommadScore( m_points ) + "XP!" );

@@ -48,5 +48,20 @@ public class BonusGameTests
 		InProcessGame.Frames(60);
 		filler.RemoveFromSuperview();
 		Assert.True(points > 0 && points % 1000 == 0, "prize " + points);
+		if (game is RouletteGameViewController) {
+			Assert.Equal("image.roulette_" + points, Popped(filler));
+		}
+	}
+
+	/// <summary>The name of the score image that popped to 1.5 as the pointer stopped on its octant.</summary>
+	private static string Popped(GUIView view)
+	{
+		foreach (GUIView sub in view.Subviews) {
+			string found = sub is ImageView && sub.ScaleX > 1.25f ? ((ImageView)sub).Image.Name : Popped(sub);
+			if (found != null) {
+				return found;
+			}
+		}
+		return null;
 	}
 }
