@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -56,12 +57,6 @@ public class BonusGameTests
 	/// <summary>The name of the score image that popped to 1.5 as the pointer stopped on its octant.</summary>
 	private static string Popped(GUIView view)
 	{
-		foreach (GUIView sub in view.Subviews) {
-			string found = sub is ImageView && sub.ScaleX > 1.25f ? ((ImageView)sub).Image.Name : Popped(sub);
-			if (found != null) {
-				return found;
-			}
-		}
-		return null;
+		return InProcessGame.Views(view).OfType<ImageView>().Where(image => image.ScaleX > 1.25f).Select(image => image.Image.Name).FirstOrDefault();
 	}
 }

@@ -53,6 +53,16 @@ public static class InProcessGame
 		Frames(1);
 	}
 
+	/// <summary>Every view under view, depth first.</summary>
+	public static System.Collections.Generic.IEnumerable<GUIView> Views(GUIView view)
+	{
+		foreach (GUIView sub in view.Subviews) {
+			yield return sub;
+			foreach (GUIView inner in Views(sub))
+				yield return inner;
+		}
+	}
+
 	private static void Call(string method)
 	{
 		typeof(FTSceneController).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(s_scene, null);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -77,12 +78,7 @@ public class SaveAndErrorTests : IDisposable
 
 	private static System.Collections.Generic.IEnumerable<string> Labels(GUIView view)
 	{
-		foreach (GUIView sub in view.Subviews) {
-			if (sub is LabelView label)
-				yield return label.Text;
-			foreach (string text in Labels(sub))
-				yield return text;
-		}
+		return InProcessGame.Views(view).OfType<LabelView>().Select(label => label.Text);
 	}
 
 }
