@@ -30,6 +30,10 @@ public static class InProcessGame
 	public static void AtTitle()
 	{
 		Boot();
+		// The game never goes from the title to the title. The transition drops the music stream but keeps
+		// its track's name, so the title's track would not start again. The music is stopped first, as
+		// the sky does before it leaves.
+		Audio.StopMusic();
 		GameState.TransitionToState(AppContext.TITLE);
 		Frames(300);
 	}
